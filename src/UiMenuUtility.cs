@@ -1,0 +1,34 @@
+using System.Numerics;
+
+using UnityEngine;
+using UnityEngine.UI;
+
+using LitJson;
+
+public class UiMenuUtility
+{
+	private static readonly Color EnableButtonColor = new Color(1f,1f,1f);
+	private static readonly Color DisableButtonColor = new Color(0.5f,0.5f,0.5f);
+
+	public static void SetEnabledButton(Button _button, bool _enabled)
+	{
+		_button.enabled = _enabled;
+		_button.gameObject.GetComponent<Image>().color = (_enabled) ? EnableButtonColor : DisableButtonColor;
+	}
+	
+	/// <summary>
+	/// get buy gold
+	/// get gold -> resident tax revenue * 10, at least 100000
+	/// </summary>
+	public static BigInteger GetBuyGoldRetrun(GamePlayModel _model)
+	{
+		BigInteger _generate = ResidentModelUtils.GetTotalTaxRevenue() * 10;
+		
+		if(_generate < 100000)
+		{
+			return 100000;
+		}
+		
+		return _generate;
+	}
+}
