@@ -13,6 +13,12 @@ public class BuildingModel {
 	[SerializeField]public string name;
 	public int cameraZoomFlag;
 	public int reserveDiamondCost;
+	public int goldLevel;
+	public int foodLevel;
+	public int toolLevel;
+	public int rareToolLevel;
+	public int artistPoints;
+	public int informationPoints;
 	
 	public BuildingModel(){
 	}

@@ -287,12 +287,12 @@ public class GamePlayModel
     {
         preStageCount.Value = PreviewLabs.PlayerPrefs.GetInt("preStageCount", preStageCount.Value);
         tapCount.Value = PreviewLabs.PlayerPrefs.GetLong("tapCount", tapCount.Value);
-        gold.Value = new BigInteger(PreviewLabs.PlayerPrefs.GetString("gold", gold.Value.ToString()));
-        gdp.Value = new BigInteger(PreviewLabs.PlayerPrefs.GetString("gdp", gdp.Value.ToString()));
-        collectGold.Value = new BigInteger(PreviewLabs.PlayerPrefs.GetString("collectGold", collectGold.Value.ToString()));
+        gold.Value = BigInteger.Parse(PreviewLabs.PlayerPrefs.GetString("gold", gold.Value.ToString()));
+        gdp.Value = BigInteger.Parse(PreviewLabs.PlayerPrefs.GetString("gdp", gdp.Value.ToString()));
+        collectGold.Value = BigInteger.Parse(PreviewLabs.PlayerPrefs.GetString("collectGold", collectGold.Value.ToString()));
         diamond.Value = PreviewLabs.PlayerPrefs.GetLong("diamond", diamond.Value);
         buildingCounterDictionary.Clear();
-		topResident.Value = new BigInteger(PreviewLabs.PlayerPrefs.GetString("TopResident", topResident.Value.ToString()));
+		topResident.Value = BigInteger.Parse(PreviewLabs.PlayerPrefs.GetString("TopResident", topResident.Value.ToString()));
         selectedPolicyType.Value = PreviewLabs.PlayerPrefs.GetInt("selectedPolicyType", selectedPolicyType.Value);
         loginBonusCount.Value = PreviewLabs.PlayerPrefs.GetInt("loginBonusCount", loginBonusCount.Value);
 
@@ -432,7 +432,7 @@ public class GamePlayModel
         cumulativeTapCount.Value = PreviewLabs.PlayerPrefs.GetLong("cumulativeTapCount", cumulativeTapCount.Value);
         cumulativeBuildingConstructCount.Value = PreviewLabs.PlayerPrefs.GetLong("cumulativeBuildingConstructCount", cumulativeBuildingConstructCount.Value);
         cumulativeGiftCount.Value = PreviewLabs.PlayerPrefs.GetLong("cumulativeGiftCount", cumulativeGiftCount.Value);
-        cumulativeGoldCount.Value = new BigInteger(PreviewLabs.PlayerPrefs.GetString("cumulativeGoldCount", cumulativeGoldCount.Value.ToString()));
+        cumulativeGoldCount.Value = BigInteger.Parse(PreviewLabs.PlayerPrefs.GetString("cumulativeGoldCount", cumulativeGoldCount.Value.ToString()));
 
         achievementStatus.populationCity = PreviewLabs.PlayerPrefs.GetInt("achievementStatus_populationCity", achievementStatus.populationCity);
         achievementStatus.prestigeCount = PreviewLabs.PlayerPrefs.GetInt("achievementStatus_prestigeCount", achievementStatus.prestigeCount);
@@ -494,5 +494,13 @@ public class GamePlayModel
     public void ResetLoginDate()
     {
         lastIngameDate = DateTime.Now;
+    }
+
+    // GarleroGameDev.Models.BuildingObjectの削除通知
+    private Subject<GarleroGameDev.Models.BuildingObject> destroyBuildingStream = new Subject<GarleroGameDev.Models.BuildingObject>();
+
+    public IObservable<GarleroGameDev.Models.BuildingObject> OnDestroyBuildingObservable(GarleroGameDev.Models.BuildingObject _buildingObject)
+    {
+        return destroyBuildingStream.Where(_building => _building == _buildingObject);
     }
 }

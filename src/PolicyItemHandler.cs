@@ -252,7 +252,7 @@ public class PolicyItemHandler : BaseView
       if (this.policyItemType != PolicyItemType.PolicyWithNewCity)
         return;
       string digitFormat = LabelUtils.GetGoldDigitFormat(420000 * (BigInteger) (GamePlayContext.Instance.model.preStageCount.Value + 1L));
-      AlertUiView.Instance.SetAlertMessage(AlertPopupType.OneButtonAlert, LabelUtils.LabelFormat(LabelUtils.GetLocalTextSet("PreStage_TapLimit_ConfirmMessage", (object) digitFormat, (object) 400).text), (Action) null, (Action) null, LabelUtils.GetLocalTextSet("Button_Confirm").text, (Action) null, (Action) null);
+      AlertUiView.Instance.SetAlertMessage(AlertPopupType.OneButtonAlert, LabelUtils.LabelFormat(LabelUtils.GetLocalTextSet("PreStage_TapLimit_ConfirmMessage", (object) digitFormat, (object) 400).text), null, null, LabelUtils.GetLocalTextSet("Button_Confirm").text, (Action) null, (Action) null);
     }
   }
 
@@ -301,7 +301,7 @@ public class PolicyItemHandler : BaseView
         if (this.policyModel.stateDiamond <= 0L)
           break;
         RootContext.Instance.view.ClearEscapeEvent(true);
-        AlertUiView.Instance.SetAlertMessage(AlertPopupType.TwoButtonAlert, LabelUtils.GetLocalTextSet("Policy_UnlockByDiamond", (object) this.policyModel.stateDiamond).text, (Action) null, LabelUtils.GetLocalTextSet("Button_Cancel").text, LabelUtils.GetLocalTextSet("Button_Confirm").text, (Action) null, new Action(this.UnlockPolicyByDiamond));
+        AlertUiView.Instance.SetAlertMessage(AlertPopupType.TwoButtonAlert, LabelUtils.GetLocalTextSet("Policy_UnlockByDiamond", (object) this.policyModel.stateDiamond).text, null, LabelUtils.GetLocalTextSet("Button_Cancel").text, LabelUtils.GetLocalTextSet("Button_Confirm").text, (Action) null, new Action(this.UnlockPolicyByDiamond));
         break;
     }
   }
@@ -319,7 +319,7 @@ public class PolicyItemHandler : BaseView
     {
       RootContext.Instance.view.ClearEscapeEvent(true);
       string text = LabelUtils.GetLocalTextSet("Alert_DiamondNotEnough").text;
-      AlertUiView.Instance.SetAlertMessage(AlertPopupType.TwoButtonAlert, text, (Action) null, LabelUtils.LabelFormat(LabelUtils.GetLocalTextSet("Button_Cancel").text), LabelUtils.LabelFormat(LabelUtils.GetLocalTextSet("GiftEvent_GotoStore").text), (Action) null, new Action(this.GotoStoreFromPolicyPopup));
+      AlertUiView.Instance.SetAlertMessage(AlertPopupType.TwoButtonAlert, text, null, LabelUtils.LabelFormat(LabelUtils.GetLocalTextSet("Button_Cancel").text), LabelUtils.LabelFormat(LabelUtils.GetLocalTextSet("GiftEvent_GotoStore").text), (Action) null, new Action(this.GotoStoreFromPolicyPopup));
     }
     else
     {

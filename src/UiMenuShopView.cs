@@ -2,6 +2,7 @@ using System;
 using System.Numerics;
 
 using UnityEngine;
+using Vector3 = UnityEngine.Vector3;
 using UnityEngine.EventSystems;
 
 using UnityEngine.UI;
