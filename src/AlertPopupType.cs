@@ -1,0 +1,8 @@
+/// <summary>
+/// アラートのボタン数
+/// </summary>
+public enum AlertPopupType
+{
+	OneButtonAlert,
+	TwoButtonAlert
+}

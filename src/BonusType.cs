@@ -1,0 +1,11 @@
+/// <summary>
+/// ボーナスボックスの報酬
+/// </summary>
+public enum BonusType
+{
+	LittleGold,
+	ConstructSpeedUp,
+	GoldPopup,
+	AutoTap,
+	FeverTime
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// 建物リストのカテゴリータブのボタン。
+/// </summary>
+public class BuildingMenuTabButtonHandler : MonoBehaviour
+{
+	public bool IsNewlyBadgeVisible { get; set; }
+}

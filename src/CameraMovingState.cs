@@ -1,0 +1,10 @@
+/// <summary>
+/// カメラの移動状態
+/// </summary>
+public enum CameraMovingState
+{
+	None,
+	MapCenterPosition,
+	BuildingPosition,
+	MapCenterToTapLimit
+}

@@ -1,0 +1,21 @@
+/// <summary>
+/// デバッグ用の設定。0なら無効。
+/// </summary>
+public static class DebugUtils
+{
+	/// <summary>
+	/// デバッグ用のマップの色。
+	/// </summary>
+	public static int IsDebugMapColor()
+	{
+		return 0;
+	}
+
+	/// <summary>
+	/// デバッグ用の道のタイプ。
+	/// </summary>
+	public static int IsDebugMapRoad()
+	{
+		return 0;
+	}
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// HUDメッセージの種類
+/// </summary>
+public enum ElementId
+{
+	Gold,
+	Food
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// ゲームプレイの状態
+/// </summary>
+public enum GamePlaySatte
+{
+	LoadData,
+	Play
+}

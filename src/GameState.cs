@@ -1,0 +1,10 @@
+/// <summary>
+/// ゲームのシーン
+/// </summary>
+public enum GameState
+{
+	Splash,
+	Title,
+	Tutorial,
+	GamePlay
+}

@@ -1,0 +1,22 @@
+using UnityEngine;
+
+/// <summary>
+/// ギフトイベント(チラシ、電話)。
+/// </summary>
+public class GiftUiView : MonoBehaviour
+{
+	public static GiftUiView Instance { get; private set; }
+
+	public bool IsBuildingSaleTime()
+	{
+		return false;
+	}
+
+	public void ClickedFlyer()
+	{
+	}
+
+	public void RunWayFlyer()
+	{
+	}
+}

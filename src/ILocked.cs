@@ -1,0 +1,9 @@
+/// <summary>
+/// ロックされるもの。
+/// </summary>
+public interface ILocked
+{
+	bool IsLocked { get; }
+	void Unlock();
+	void Lock();
+}

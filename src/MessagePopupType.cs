@@ -1,0 +1,7 @@
+/// <summary>
+/// メッセージのポップアップの種類
+/// </summary>
+public enum MessagePopupType
+{
+	TwoButton
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// 課金のサービス。
+/// </summary>
+public class PurchaseService
+{
+	public void PrevPurchase()
+	{
+	}
+}

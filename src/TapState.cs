@@ -1,0 +1,8 @@
+/// <summary>
+/// タップの可否
+/// </summary>
+public enum TapState
+{
+	TapOff,
+	TapOn
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// 時間の進行
+/// </summary>
+public enum TimeScaleState
+{
+	Start,
+	Stop
+}
