@@ -1,0 +1,56 @@
+using System;
+using System.IO;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// A test starts the game as the start does: RootContext on a root object, a temporary save folder,
+/// frames run through the stand-in.
+/// </summary>
+public abstract class GameTest : IDisposable
+{
+	private readonly string saveFolder = Path.Combine(Path.GetTempPath(), "citytest-" + Guid.NewGuid().ToString("N"));
+
+	protected GameTest()
+	{
+		Directory.CreateDirectory(saveFolder);
+		Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", saveFolder);
+		Host.Reset();
+	}
+
+	public void Dispose()
+	{
+		Host.Reset();
+		Directory.Delete(saveFolder, true);
+	}
+
+	/// <summary>The start: the first scene's root object.</summary>
+	protected static void Start()
+	{
+		new GameObject("Root").AddComponent<RootContext>();
+	}
+
+	/// <summary>Quits as the player does, then starts again on the same save folder.</summary>
+	protected static void Restart()
+	{
+		Host.Quit();
+		Host.Reset();
+		Start();
+	}
+
+	/// <summary>From the start to the title scene, faded in.</summary>
+	protected static void ToTitle()
+	{
+		Start();
+		Host.Wait(10f);
+		Assert.NotNull(Host.Find("Title"));
+	}
+
+	protected static string TextAt(string _path)
+	{
+		return Host.Find(_path).GetComponent<Text>().text;
+	}
+}
