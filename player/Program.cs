@@ -39,6 +39,7 @@ public static class Program
 		case "tap":
 			for (int i = (int)Number(arg, 1f); i > 0 && !Host.QuitRequested; i--)
 			{
+				WaitForTapOn();
 				Host.Tap();
 			}
 			break;
@@ -82,6 +83,17 @@ public static class Program
 			break;
 		}
 		return true;
+	}
+
+	/// <summary>
+	/// As a player does, waits (at most a second) while the city takes no taps, e.g. during a building's completion show.
+	/// </summary>
+	private static void WaitForTapOn()
+	{
+		for (int i = 0; i < 30 && GamePlayContext.Instance != null && !GamePlayContext.Instance.view.IsTapOn(); i++)
+		{
+			Host.Frame();
+		}
 	}
 
 	private static float Number(string _text, float _default)

@@ -7,6 +7,11 @@ public class BonusUiView : MonoBehaviour
 {
 	public static BonusUiView Instance { get; private set; }
 
+	void Awake()
+	{
+		Instance = this;
+	}
+
 	public void GetBonusGold()
 	{
 	}

@@ -34,6 +34,8 @@ public class GameStateMachine_SplashState : State<GameStateMachine>
 	{
 		if (scene != null)
 		{
+			// シーンを閉じる: 次のシーンと同じフレームに残らないように非表示にしてから破棄する
+			scene.SetActive(false);
 			Object.Destroy(scene);
 			scene = null;
 		}

@@ -7,6 +7,11 @@ public class GiftUiView : MonoBehaviour
 {
 	public static GiftUiView Instance { get; private set; }
 
+	void Awake()
+	{
+		Instance = this;
+	}
+
 	public bool IsBuildingSaleTime()
 	{
 		return false;

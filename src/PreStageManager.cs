@@ -7,6 +7,11 @@ public class PreStageManager : MonoBehaviour
 {
 	public static PreStageManager Instance { get; private set; }
 
+	void Awake()
+	{
+		Instance = this;
+	}
+
 	public void CheckPreStateState()
 	{
 	}

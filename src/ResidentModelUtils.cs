@@ -5,13 +5,29 @@ using System.Numerics;
 /// </summary>
 public static class ResidentModelUtils
 {
+	/// <summary>
+	/// 人口(全住民の数)
+	/// </summary>
 	public static long GetTotalResidentCount()
 	{
-		return 0;
+		long _total = 0;
+		foreach (ResidentObject _resident in GamePlayContext.Instance.model.resident.Values)
+		{
+			_total += _resident.count;
+		}
+		return _total;
 	}
 
+	/// <summary>
+	/// 税収(住民の数 x 住民の税)
+	/// </summary>
 	public static BigInteger GetTotalTaxRevenue()
 	{
-		return 0;
+		BigInteger _total = 0;
+		foreach (ResidentObject _resident in GamePlayContext.Instance.model.resident.Values)
+		{
+			_total += (BigInteger)_resident.count * _resident.tax;
+		}
+		return _total;
 	}
 }

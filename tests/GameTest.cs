@@ -49,6 +49,42 @@ public abstract class GameTest : IDisposable
 		Assert.NotNull(Host.Find("Title"));
 	}
 
+	/// <summary>
+	/// From the start into the city: the title's start button, the login bonus and the first-play policy popup
+	/// closed as a player would, taps on.
+	/// </summary>
+	protected static void EnterCity()
+	{
+		ToTitle();
+		Assert.True(Host.Click("Title/Canvas/Offset"));
+		Assert.True(WaitUntil(() =>
+		{
+			Host.Click("GamePlay/MenuCanvas/LoginBonusMenu/Panel/CloseButton");
+			Host.Click("GamePlay/PolicyCanvas/Window/CloseButton");
+			return IsTapOn();
+		}, 30f));
+	}
+
+	private static bool IsTapOn()
+	{
+		GamePlayView view = GamePlayContext.Instance != null ? GamePlayContext.Instance.view : null;
+		return view != null && view.IsGamePlay() && view.IsTapOn() && !view.IsTimeStop();
+	}
+
+	/// <summary>Runs frames until the condition holds or the seconds of game time have passed.</summary>
+	protected static bool WaitUntil(Func<bool> _condition, float _seconds = 10f)
+	{
+		for (int i = (int)(_seconds * 30); i > 0; i--)
+		{
+			if (_condition())
+			{
+				return true;
+			}
+			Host.Frame();
+		}
+		return _condition();
+	}
+
 	protected static string TextAt(string _path)
 	{
 		return Host.Find(_path).GetComponent<Text>().text;
