@@ -237,7 +237,7 @@ public class TutorialBuildingHandler : BaseView
 		cameraController.TapToChangeMovingState( this.buildingParameter.buildingModel.cameraZoomFlag );
 
 		// 100% ～ 0% までの値を計算する.
-		float gradualAparence = Mathf.Clamp( 1f - ( this.buildingParameter.tapCount / this.buildingParameter.buildingModel.time), 0f, 1f );
+		float gradualAparence = Mathf.Clamp( 1f - ( (float)this.buildingParameter.tapCount / this.buildingParameter.buildingModel.time), 0f, 1f );
 
 		// ゲージを削る.
 		this.gaugeBar.fillAmount = gradualAparence;
