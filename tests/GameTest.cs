@@ -33,12 +33,11 @@ public abstract class GameTest : IDisposable
 		new GameObject("Root").AddComponent<RootContext>();
 	}
 
-	/// <summary>Quits as the player does, then starts again on the same save folder.</summary>
-	protected static void Restart()
+	/// <summary>Quits as the player does; the next start runs on the same save folder.</summary>
+	protected static void Quit()
 	{
 		Host.Quit();
 		Host.Reset();
-		Start();
 	}
 
 	/// <summary>From the start to the title scene, faded in.</summary>
@@ -88,5 +87,35 @@ public abstract class GameTest : IDisposable
 	protected static string TextAt(string _path)
 	{
 		return Host.Find(_path).GetComponent<Text>().text;
+	}
+
+	protected static GamePlayModel Model
+	{
+		get { return GamePlayContext.Instance.model; }
+	}
+
+	protected static bool Shown(string _path)
+	{
+		GameObject shown = Host.Find(_path);
+		return shown != null && shown.activeInHierarchy;
+	}
+
+	/// <summary>Taps until the city counts one more tap (a completing building holds taps off a moment).</summary>
+	protected static void TapCounted()
+	{
+		long before = Model.tapCount.Value;
+		for (int i = 0; i < 60 && Model.tapCount.Value == before; i++)
+		{
+			Host.Tap();
+		}
+		Assert.Equal(before + 1, Model.tapCount.Value);
+	}
+
+	protected static void TapTo(long _tapCount)
+	{
+		while (Model.tapCount.Value < _tapCount)
+		{
+			TapCounted();
+		}
 	}
 }

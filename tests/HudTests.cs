@@ -11,17 +11,6 @@ public class HudTests : GameTest
 	private const string LoginBonus = "GamePlay/MenuCanvas/LoginBonusMenu/Panel/";
 	private const string Alert = "GamePlay/AlertCanvas/Window";
 
-	private static GamePlayModel Model
-	{
-		get { return GamePlayContext.Instance.model; }
-	}
-
-	private static bool Shown(string _path)
-	{
-		GameObject shown = Host.Find(_path);
-		return shown != null && shown.activeInHierarchy;
-	}
-
 	[Fact]
 	public void EnterCityShowsHudAndFirstLoginBonus()
 	{
@@ -48,13 +37,11 @@ public class HudTests : GameTest
 	public void LoginBonusOnceADayThatChangesAtPeriodHour()
 	{
 		EnterCity();
-		Host.Quit();
-		Host.Reset();
+		Quit();
 		EnterCity();
 		Assert.Equal(5, Model.diamond.Value);
 
-		Host.Quit();
-		Host.Reset();
+		Quit();
 		DateTime now = DateTime.Now;
 		DateTime dayChange = now.Date.AddHours(GameConst.PeriodHour);
 		if (now < dayChange)
