@@ -127,8 +127,18 @@ namespace UnityEngine
 			var parts = _path.Split('/', 2);
 			var root = roots.FirstOrDefault(r => r.alive && r.name == parts[0]);
 			if (root == null || parts.Length == 1) return root;
-			var t = root.transform.Find(parts[1]);
-			return t != null ? t.gameObject : null;
+			var t = root.transform;
+			foreach (var part in parts[1].Split('/'))
+			{
+				// "Name#2": the second of the children named Name (Show writes it so)
+				var mark = part.LastIndexOf('#');
+				int nth = 1;
+				var name = mark > 0 && int.TryParse(part.Substring(mark + 1), out nth) ? part.Substring(0, mark) : part;
+				if (name == part) nth = 1;
+				t = t.children.Where(c => c.gameObject.name == name).Skip(nth - 1).FirstOrDefault();
+				if (t == null) return null;
+			}
+			return t.gameObject;
 		}
 
 		public static string Show(string _path = null)
@@ -157,7 +167,13 @@ namespace UnityEngine
 				if (c is Text x) _sb.Append(" \"").Append((x.text ?? "").Replace("\n", "\\n")).Append('"');
 			}
 			_sb.Append('\n');
-			foreach (var ch in _go.transform.children.ToArray()) ShowTree(ch.gameObject, _full + "/" + ch.gameObject.name, _sb);
+			var seen = new Dictionary<string, int>();
+			foreach (var ch in _go.transform.children.ToArray())
+			{
+				var name = ch.gameObject.name;
+				seen[name] = seen.TryGetValue(name, out var n) ? n + 1 : 1;
+				ShowTree(ch.gameObject, _full + "/" + name + (seen[name] > 1 ? "#" + seen[name] : ""), _sb);
+			}
 		}
 
 		// ---- the frame ----

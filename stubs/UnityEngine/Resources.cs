@@ -1,5 +1,6 @@
-// Stand-in for the Unity engine (UnityEngine): Resources (a prefab is a cached blank object outside the scene,
-// a Sprite/AudioClip a blank asset named after the path, a ScriptableObject is read from Resources/<path>.json),
+// Stand-in for the Unity engine (UnityEngine): Resources (a prefab is a cached blank object outside the scene, holding
+// the children listed in Resources/<path>.json if there is one; a Sprite/AudioClip a blank asset named after the path,
+// a ScriptableObject is read from Resources/<path>.json),
 // and the inspector values of new components (Resources/Inspector/<TypeName>.json).
 using System;
 using System.Collections.Generic;
@@ -19,7 +20,13 @@ namespace UnityEngine
 		{
 			var key = _type.FullName + ":" + _path;
 			if (cache.TryGetValue(key, out var o) && o) return o;
-			if (_type == typeof(GameObject) || _type == typeof(Object)) o = new GameObject(Path.GetFileName(_path), null, true);
+			if (_type == typeof(GameObject) || _type == typeof(Object))
+			{
+				o = new GameObject(Path.GetFileName(_path), null, true);
+				// children the prefab holds that are reached by index, not by name: Resources/<path>.json lists their paths
+				var file = Path.Combine(Root, _path + ".json");
+				if (File.Exists(file)) foreach (var child in Newtonsoft.Json.JsonConvert.DeserializeObject<string[]>(File.ReadAllText(file))) ((GameObject)o).transform.FindChild(child);
+			}
 			else if (typeof(Component).IsAssignableFrom(_type)) o = ((GameObject)Load(_path, typeof(GameObject))).GetComponent(_type);
 			else
 			{
