@@ -328,7 +328,21 @@ public class GamePlayService
 		}
 	}
 
+	/// <summary>
+	/// ストアで購入する。支払われたらcost個のダイヤを加える。結果は_onExitへ
+	/// </summary>
 	public void BuyDiamond(ChargeModel _chargeModel, Action<bool> _onExit)
 	{
+		GamePlayContext.Instance.GetComponent<CompleteProject.Purchaser>().BuyProductID(_chargeModel.productId, _isPaid =>
+		{
+			if (_isPaid)
+			{
+				model.diamond.Value += _chargeModel.cost;
+			}
+			if (_onExit != null)
+			{
+				_onExit(_isPaid);
+			}
+		});
 	}
 }
