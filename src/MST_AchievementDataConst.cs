@@ -1,42 +1,58 @@
 using System.Collections.Generic;
+using UnityEngine;
 
 /// <summary>
-/// 実績のマスターデータ。
+/// 実績のマスターデータ。(種類ごとの段階のリスト、目標の小さい順)
 /// </summary>
 public class MST_AchievementDataConst : SingletonScriptableObject<MST_AchievementDataConst>
 {
+	[SerializeField]
+	public List<AchievementDataModel> populationCityList = new List<AchievementDataModel>();
+	[SerializeField]
+	public List<AchievementDataModel> prestigeCountList = new List<AchievementDataModel>();
+	[SerializeField]
+	public List<AchievementDataModel> cumulativePopulationList = new List<AchievementDataModel>();
+	[SerializeField]
+	public List<AchievementDataModel> cumulativeTapCountList = new List<AchievementDataModel>();
+	[SerializeField]
+	public List<AchievementDataModel> cumulativeGiftCountList = new List<AchievementDataModel>();
+	[SerializeField]
+	public List<AchievementDataModel> cumulativeBuildingConstructCountList = new List<AchievementDataModel>();
+	[SerializeField]
+	public List<AchievementDataModel> cumulativeGoldCountList = new List<AchievementDataModel>();
+
 	public List<AchievementDataModel> GetPopulationCityList()
 	{
-		return null;
+		return populationCityList;
 	}
 
 	public List<AchievementDataModel> GetPrestigeCountList()
 	{
-		return null;
+		return prestigeCountList;
 	}
 
 	public List<AchievementDataModel> GetCumulativePopulationList()
 	{
-		return null;
+		return cumulativePopulationList;
 	}
 
 	public List<AchievementDataModel> GetCumulativeTapCountList()
 	{
-		return null;
+		return cumulativeTapCountList;
 	}
 
 	public List<AchievementDataModel> GetCumulativeGiftCountList()
 	{
-		return null;
+		return cumulativeGiftCountList;
 	}
 
 	public List<AchievementDataModel> GetCumulativeBuildingConstructCountList()
 	{
-		return null;
+		return cumulativeBuildingConstructCountList;
 	}
 
 	public List<AchievementDataModel> GetCumulativeGoldCountList()
 	{
-		return null;
+		return cumulativeGoldCountList;
 	}
 }

@@ -122,6 +122,12 @@ namespace Framework
 			{
 				bindings.Add(_resident.OnCountChangeObservable().Subscribe(_count => UpdatePopulation()).AddTo(this));
 			}
+			// 実績の値が変わったらトロフィーのバッジ
+			foreach (var _value in new[] { _model.cumulativeTapCount, _model.cumulativePopulation, _model.cumulativeBuildingConstructCount, _model.cumulativeGiftCount })
+			{
+				bindings.Add(_value.AsObservable().Subscribe(_ => UpdateAchievementBadge()).AddTo(this));
+			}
+			bindings.Add(_model.cumulativeGoldCount.AsObservable().Subscribe(_ => UpdateAchievementBadge()).AddTo(this));
 
 			calendar.InitializeBindings();
 			timerHandler.InitializeBindings();
