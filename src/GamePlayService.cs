@@ -153,10 +153,34 @@ public class GamePlayService
 		}).AddTo(GamePlayContext.Instance);
 	}
 
-	private void AddGold(BigInteger _gold)
+	public void AddGold(BigInteger _gold)
 	{
 		model.gold.Value += _gold;
 		model.cumulativeGoldCount.Value += _gold;
+	}
+
+	/// <summary>
+	/// 住民(市長の住民)を増やす(ギフト、フィーバー)
+	/// </summary>
+	public void AddResidents(int _count)
+	{
+		model.resident[GameConst.DefaultResidentKey].count += _count;
+		model.cumulativePopulation.Value += _count;
+		long _total = ResidentModelUtils.GetTotalResidentCount();
+		if (_total > model.maxTotalResident.Value)
+		{
+			model.maxTotalResident.Value = _total;
+		}
+	}
+
+	/// <summary>
+	/// 建設中の建物をすぐ完成させる(ボーナスボックス)
+	/// </summary>
+	public void CompleteConstructions()
+	{
+		model.buildings.Where(_building => _building.state != BuildingState.BuildingComplete).ToList()
+			.ForEach(_building => _building.age = _building.time - 1);
+		tapStream.OnNext(model.tapCount.Value);
 	}
 
 	/// <summary>
@@ -186,7 +210,8 @@ public class GamePlayService
 	{
 		float _time = Mathf.Min(_deltaTime, model.autoTapRemainDuration.Value);
 		model.autoTapRemainDuration.Value -= _time;
-		for (autoTapTime += _time; autoTapTime >= 1f / GameConst.AutoTapPerSecond; autoTapTime -= 1f / GameConst.AutoTapPerSecond)
+		// 1e-4: フレーム時間の丸め誤差で1回減らないように
+		for (autoTapTime += _time; autoTapTime >= 1f / GameConst.AutoTapPerSecond - 1e-4f; autoTapTime -= 1f / GameConst.AutoTapPerSecond)
 		{
 			Tap();
 		}
