@@ -44,6 +44,8 @@ public class UiMenuResidentView : BaseView
 	
 	public void Show()
 	{		
+		RootContext.Instance.view.SetEscapeEvent(() => this.Hide());
+
 		SoundManager.Instance.PlaySE("SE_Yes");
 		
 		ClearResident();
@@ -59,6 +61,8 @@ public class UiMenuResidentView : BaseView
 	{
 		if(!_isHideAll)
 		{
+			RootContext.Instance.view.ClearEscapeEvent();
+
 			SoundManager.Instance.PlaySE("SE_No");
 		}
 		

@@ -47,6 +47,13 @@ public class AchievementTests : GameTest
 			Assert.Equal(Model.resident[ids[i]].count.ToString("#,0"), items.GetChild(i).Find("Count").GetComponent<Text>().text);
 			Assert.NotEqual("0", items.GetChild(i).Find("Count").GetComponent<Text>().text);
 		}
+
+		// the back key closes the list alone; with nothing open it asks to quit
+		Host.Key(KeyCode.Escape);
+		Assert.False(Shown("GamePlay/MenuCanvas/ResidentMenu"));
+		Assert.False(Shown("GamePlay/AlertCanvas/Window"));
+		Host.Key(KeyCode.Escape);
+		Assert.Equal(LabelUtils.GetLocalTextSet("PopupMessage_GameQuit").text, TextAt("GamePlay/AlertCanvas/Window/Message"));
 		Assert.Empty(Host.Errors);
 	}
 
