@@ -17,12 +17,6 @@ public class BuildingListTests : GameTest
 		Host.Wait(1f);
 	}
 
-	private static bool Active(string _path)
-	{
-		GameObject go = Host.Find(_path);
-		return go != null && go.activeInHierarchy;
-	}
-
 	private static string[] ListedIds()
 	{
 		return Host.Find(Items.TrimEnd('/')).transform.Cast<Transform>().Where(t => t.gameObject.activeSelf).Select(t => t.name).ToArray();
@@ -53,17 +47,17 @@ public class BuildingListTests : GameTest
 		Assert.Equal("None", TextAt(house + "UnlockValue"));
 		Assert.Equal("10", TextAt(house + "BuildNextButton/DiamondAmount"));
 		Assert.Equal(Model.buildingCounterDictionary[1001].ToString(), TextAt(house + "Detail/Count/Value"));
-		Assert.True(Active(house + "BuildNextButton/BadgeIcon"));
-		Assert.True(Active(Menu + "TabGroup/Tab1/Badge"));
-		Assert.False(Active(Menu + "TabGroup/Tab2/Badge"));
+		Assert.True(Shown(house + "BuildNextButton/BadgeIcon"));
+		Assert.True(Shown(Menu + "TabGroup/Tab1/Badge"));
+		Assert.False(Shown(Menu + "TabGroup/Tab2/Badge"));
 		Assert.Equal("30 taps", TextAt(Items + "Building_1002/Panel/UnlockValue"));
-		Assert.True(Active(Items + "Building_1002/Panel/BuildNextLock"));
-		Assert.False(Active(Items + "Building_1002/Panel/BuildNextButton"));
-		Assert.False(Active(Items + "Building_1002/Panel/Detail"));
+		Assert.True(Shown(Items + "Building_1002/Panel/BuildNextLock"));
+		Assert.False(Shown(Items + "Building_1002/Panel/BuildNextButton"));
+		Assert.False(Shown(Items + "Building_1002/Panel/Detail"));
 
 		Assert.True(Host.Click(Menu + "TabGroup/Tab2"));
 		Host.Wait(1f);
-		Assert.False(Active(Menu + "TabGroup/Tab1/Badge"));
+		Assert.False(Shown(Menu + "TabGroup/Tab1/Badge"));
 		Assert.False(Model.GetNewlyUnlockedBuildingIdsKeyValue(1001));
 		Assert.Equal(Model.buildingMap.Values.Count(b => b.categoryId == 2), ListedIds().Length);
 		Assert.All(ListedIds(), name => Assert.Equal(2, Model.buildingMap[int.Parse(name.Substring(9))].categoryId));
@@ -83,6 +77,19 @@ public class BuildingListTests : GameTest
 		Model.maxTotalResident.Value = 30;
 		Assert.Contains(1002, BuildingModelUtils.GetBuildableIds());
 		Assert.Contains(2002, BuildingModelUtils.GetBuildableIds());
+	}
+
+	[Fact]
+	public void AResidentsFirstArrivalUnlocksItsBuildingWithTheNewBadge()
+	{
+		EnterCity();
+		Assert.DoesNotContain(3001, BuildingModelUtils.GetBuildableIds());
+		Assert.True(WaitUntil(() => { Host.Tap(); return Model.resident[103].count > 0; }, 120f));
+		OpenList();
+		Assert.True(Host.Click(Menu + "TabGroup/Tab2"));
+		Host.Wait(1f);
+		Assert.True(Shown(Items + "Building_3001/Panel/BuildNextButton/BadgeIcon"));
+		Assert.False(Shown(Items + "Building_3001/Panel/BuildNextLock"));
 	}
 
 	[Fact]
@@ -142,12 +149,12 @@ public class BuildingListTests : GameTest
 		Host.Tap();
 		Assert.Equal(0, Model.tapCount.Value);
 		Assert.True(Host.Click(Menu + "CloseButton"));
-		Assert.False(Active(Menu.TrimEnd('/')));
+		Assert.False(Shown(Menu.TrimEnd('/')));
 		TapCounted();
 
 		OpenList();
 		Host.Key(KeyCode.Escape);
-		Assert.False(Active(Menu.TrimEnd('/')));
+		Assert.False(Shown(Menu.TrimEnd('/')));
 		TapCounted();
 	}
 }
