@@ -178,6 +178,12 @@ public class GiftTests : GameTest
 		Assert.True(Host.Click(Alert + "RightButton"));
 		TapTo(Model.tapCount.Value + 1);
 		Assert.Equal(3001, Assert.Single(Model.buildings).buildingId);
+
+		// the next offer quotes the grown cost that the building is charged
+		Model.gold.Value = 10000;
+		GiftUiView.Instance.ApplyEvent(GiftEvent.ChoiceBuilding);
+		Assert.NotEqual(500, Model.buildingMap[3001].cost);
+		Assert.Equal("Shall we build a Statue? It costs " + LabelUtils.GetGoldDigitFormat(Model.buildingMap[3001].cost) + " gold.", TextAt(Alert + "Message"));
 	}
 
 	[Fact]
