@@ -9,9 +9,6 @@ using UnityEngine;
 /// </summary>
 public class PreStageManager : MonoBehaviour
 {
-	// カメラのZoomモーションの長さ(終わりにCameraMotionEndが呼ばれる)
-	private const float TapLimitMotionTime = 2f;
-
 	public static PreStageManager Instance { get; private set; }
 
 	private GameObject newCityButton;
@@ -69,8 +66,6 @@ public class PreStageManager : MonoBehaviour
 
 		_view.SetTapSwitch(TapState.TapOff);
 		_camera.SetCameraStateToTapLimit();
-		yield return new WaitForSeconds(TapLimitMotionTime);
-		_camera.CameraMotionEnd();
 		while (!_camera.IsTapLimitCameraActionFinished())
 		{
 			yield return null;

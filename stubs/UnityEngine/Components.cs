@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine (UnityEngine): the built-in components and assets src uses (Camera on a fixed
-// portrait screen, renderers, audio that plays for the clip's length, Animator that records what is played).
+// portrait screen, renderers, audio that plays for the clip's length, Animator that records what is played
+// and raises a played state's animation events, listed in Inspector/Animator.json).
 using System;
 using System.Collections.Generic;
 
@@ -91,6 +92,36 @@ namespace UnityEngine
 		static readonly Dictionary<int, string> hashNames = new Dictionary<int, string>();
 		[NonSerialized] public readonly List<string> playedStates = new List<string>(); // stand-in's record of Play calls
 		readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
+		public StateEvent[] events = new StateEvent[0]; // stand-in: the clips' animation events (inspector data)
+		int playCount;
+
+		[Serializable]
+		public class StateEvent
+		{
+			public string state;
+			public string functionName;
+			public float time;
+		}
+
+		// the state's events are sent to the object's scripts once the enabled animator has played their time
+		void Played(string _state)
+		{
+			playedStates.Add(_state);
+			int play = ++playCount;
+			foreach (var ev in events)
+			{
+				if (ev.state != _state) continue;
+				float played = 0f;
+				Host.AddTicker(() =>
+				{
+					if (!alive || play != playCount) return false;
+					if (isActiveAndEnabled) played += Time.deltaTime;
+					if (played + 1e-4f < ev.time) return true;
+					gameObject.SendMessage(ev.functionName);
+					return false;
+				});
+			}
+		}
 
 		public static int StringToHash(string _name)
 		{
@@ -102,10 +133,10 @@ namespace UnityEngine
 
 		static string NameOf(int _hash) { return hashNames.TryGetValue(_hash, out var n) ? n : _hash.ToString(); }
 
-		public void Play(string _stateName, int _layer = -1, float _normalizedTime = float.NegativeInfinity) { playedStates.Add(_stateName); }
-		public void Play(int _stateNameHash, int _layer = -1, float _normalizedTime = float.NegativeInfinity) { playedStates.Add(NameOf(_stateNameHash)); }
-		public void PlayInFixedTime(string _stateName, int _layer = -1, float _fixedTime = float.NegativeInfinity) { playedStates.Add(_stateName); }
-		public void PlayInFixedTime(int _stateNameHash, int _layer = -1, float _fixedTime = float.NegativeInfinity) { playedStates.Add(NameOf(_stateNameHash)); }
+		public void Play(string _stateName, int _layer = -1, float _normalizedTime = float.NegativeInfinity) { Played(_stateName); }
+		public void Play(int _stateNameHash, int _layer = -1, float _normalizedTime = float.NegativeInfinity) { Played(NameOf(_stateNameHash)); }
+		public void PlayInFixedTime(string _stateName, int _layer = -1, float _fixedTime = float.NegativeInfinity) { Played(_stateName); }
+		public void PlayInFixedTime(int _stateNameHash, int _layer = -1, float _fixedTime = float.NegativeInfinity) { Played(NameOf(_stateNameHash)); }
 		public void SetBool(string _name, bool _value) { bools[_name] = _value; }
 		public bool GetBool(string _name) { return bools.TryGetValue(_name, out var v) && v; }
 	}
