@@ -39,7 +39,7 @@ public class PolicyTests : GameTest
 		Assert.Equal("Population 50", TextAt(Item + "Policy_1/LockButton/State"));
 		Assert.Equal("500 taps", TextAt(Item + "Policy_2/LockButton/State"));
 		Assert.Equal("50 diamonds", TextAt(Item + "Policy_3/LockButton/State"));
-		Assert.Equal("1 new cities", TextAt(Item + "Policy_4/LockButton/State"));
+		Assert.Equal("New cities: 1", TextAt(Item + "Policy_4/LockButton/State"));
 		Assert.Equal("New city", TextAt(Item + "NewCity/Title"));
 		Assert.Equal("1000 taps", TextAt(Item + "NewCity/LockButton/State"));
 		Assert.False(Shown(Item + "NewCity/SelectButton"));
@@ -131,6 +131,8 @@ public class PolicyTests : GameTest
 		Assert.Equal("2", TextAt("GamePlay/GameCanvas/Trophy/Count"));
 		Assert.True(WaitUntil(() => { Host.Tap(); return Model.tapCount.Value == 1; }));
 		Assert.Equal("1", TextAt("GamePlay/GameCanvas/Status/Tap/Text"));
+		// the new city's starting resident builds its houses and shops again
+		Assert.True(WaitUntil(() => { Host.Tap(); return Model.buildings.Any(_b => _b.buildingId == 1001 || _b.buildingId == 2001); }, 60f));
 		Assert.Empty(Host.Errors);
 	}
 
