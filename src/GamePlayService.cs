@@ -331,10 +331,6 @@ public class GamePlayService
 	/// </summary>
 	public void AddReservedBuildingIdsFromBuildingList(int _buildingId)
 	{
-		if (model.reservedBuildingIds.Count(_item => _item.reserveType == 1) >= GameConst.BuildingReserveMaxCount)
-		{
-			return;
-		}
 		model.diamond.Value -= model.buildingMap[_buildingId].reserveDiamondCost;
 		model.reservedBuildingIds.Add(new BuildingReserveModel(_buildingId, 1));
 		model.reservedBuildingCount.Value = model.reservedBuildingIds.Count(_item => _item.reserveType == 1);
