@@ -164,6 +164,8 @@ namespace UnityEngine
 			{
 				if (c is Button b) _sb.Append(Clickable(b) ? " [Button]" : " [Button off]");
 				if (c is Toggle t) _sb.Append(t.isOn ? " [Toggle on]" : " [Toggle off]");
+				if (c is Image i && !i.enabled) _sb.Append(" [Image off]");
+				if (c is AudioSource a && a.mute) _sb.Append(" [muted]");
 				if (c is Text x) _sb.Append(" \"").Append((x.text ?? "").Replace("\n", "\\n")).Append('"');
 			}
 			_sb.Append('\n');
