@@ -166,11 +166,7 @@ public class GamePlayService
 	{
 		model.resident[GameConst.DefaultResidentKey].count += _count;
 		model.cumulativePopulation.Value += _count;
-		long _total = ResidentModelUtils.GetTotalResidentCount();
-		if (_total > model.maxTotalResident.Value)
-		{
-			model.maxTotalResident.Value = _total;
-		}
+		UpdateMaxTotalResident();
 	}
 
 	/// <summary>
@@ -304,6 +300,12 @@ public class GamePlayService
 			}
 		});
 
+		UpdateMaxTotalResident();
+	}
+
+	// これまでで最大の人口
+	private void UpdateMaxTotalResident()
+	{
 		long _total = ResidentModelUtils.GetTotalResidentCount();
 		if (_total > model.maxTotalResident.Value)
 		{
@@ -327,7 +329,7 @@ public class GamePlayService
 	}
 
 	/// <summary>
-	/// 建物一覧から予約(ダイヤを払う、最大BuildingReserveMaxCount件)
+	/// 建物一覧から予約(ダイヤを払う。BuildingReserveMaxCount件の上限は一覧の項目が確かめる)
 	/// </summary>
 	public void AddReservedBuildingIdsFromBuildingList(int _buildingId)
 	{
