@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Numerics;
@@ -14,15 +13,6 @@ public class AchievementTests : GameTest
 	private const string Items = "GamePlay/MenuCanvas/AchievementMenu/Panel/Contents/Achievement/Scroll/Items";
 	private const string Badge = "GamePlay/GameCanvas/Trophy/Badge";
 
-	private static void TapUntil(Func<bool> _condition)
-	{
-		Assert.True(WaitUntil(() =>
-		{
-			Host.Tap();
-			return _condition();
-		}, 120f));
-	}
-
 	/// <summary>The path of the achievement row at the index (the rows share one name).</summary>
 	private static string Row(int _index)
 	{
@@ -34,7 +24,7 @@ public class AchievementTests : GameTest
 	public void ResidentsListEachResidentButTheMayorWithItsCount()
 	{
 		EnterCity();
-		TapUntil(() => Model.resident.Values.Count(_resident => _resident.count > 0) >= 2);
+		TapUntil(() => Model.resident.Values.Count(_resident => _resident.count > 0) >= 2, 120f);
 
 		Assert.True(Host.Click("GamePlay/GameCanvas/Menu/ResidentButton"));
 
@@ -61,7 +51,7 @@ public class AchievementTests : GameTest
 	public void AchievementsShowSevenListsAndReceivingAdvancesTheStep()
 	{
 		EnterCity();
-		TapUntil(() => Model.cumulativeTapCount.Value >= 100);
+		TapUntil(() => Model.cumulativeTapCount.Value >= 100, 120f);
 		Assert.True(Host.Find(Badge).GetComponent<Image>().enabled);
 
 		Assert.True(Host.Click("GamePlay/GameCanvas/Trophy"));

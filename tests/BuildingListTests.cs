@@ -84,7 +84,7 @@ public class BuildingListTests : GameTest
 	{
 		EnterCity();
 		Assert.DoesNotContain(3001, BuildingModelUtils.GetBuildableIds());
-		Assert.True(WaitUntil(() => { Host.Tap(); return Model.resident[103].count > 0; }, 120f));
+		TapUntil(() => Model.resident[103].count > 0, 120f);
 		OpenList();
 		Assert.True(Host.Click(Menu + "TabGroup/Tab2"));
 		Host.Wait(1f);

@@ -84,6 +84,16 @@ public abstract class GameTest : IDisposable
 		return _condition();
 	}
 
+	/// <summary>Taps, a frame each, until the condition holds within the seconds of game time.</summary>
+	protected static void TapUntil(Func<bool> _condition, float _seconds = 10f)
+	{
+		Assert.True(WaitUntil(() =>
+		{
+			Host.Tap();
+			return _condition();
+		}, _seconds));
+	}
+
 	protected static string TextAt(string _path)
 	{
 		return Host.Find(_path).GetComponent<Text>().text;

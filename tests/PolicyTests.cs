@@ -108,7 +108,7 @@ public class PolicyTests : GameTest
 		Model.resident[102].count = 1000;
 		// 10,000 taps one by one would take long: the count starts one below the limit
 		Model.tapCount.Value = GameConst.MaxTapCountToPreStage - 1;
-		Assert.True(WaitUntil(() => { Host.Tap(); return Model.tapCount.Value == GameConst.MaxTapCountToPreStage; }));
+		TapUntil(() => Model.tapCount.Value == GameConst.MaxTapCountToPreStage);
 		Host.Tap();
 		Assert.Equal(GameConst.MaxTapCountToPreStage, Model.tapCount.Value);
 		Assert.True(WaitUntil(() => Shown(Alert + "Title") && TextAt(Alert + "Title") == "New city"));
@@ -129,10 +129,10 @@ public class PolicyTests : GameTest
 
 		Assert.True(WaitUntil(() => Host.Find("GamePlay/GameCanvas/Trophy").GetComponent<Animator>().playedStates.Contains("Trophy@Prestige")));
 		Assert.Equal("2", TextAt("GamePlay/GameCanvas/Trophy/Count"));
-		Assert.True(WaitUntil(() => { Host.Tap(); return Model.tapCount.Value == 1; }));
+		TapUntil(() => Model.tapCount.Value == 1);
 		Assert.Equal("1", TextAt("GamePlay/GameCanvas/Status/Tap/Text"));
 		// the new city's starting resident builds its houses and shops again
-		Assert.True(WaitUntil(() => { Host.Tap(); return Model.buildings.Any(_b => _b.buildingId == 1001 || _b.buildingId == 2001); }, 60f));
+		TapUntil(() => Model.buildings.Any(_b => _b.buildingId == 1001 || _b.buildingId == 2001), 60f);
 		Assert.Empty(Host.Errors);
 	}
 
