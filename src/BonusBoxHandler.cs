@@ -72,12 +72,13 @@ public class BonusBoxHandler : BaseView {
     _timeCountdown = 0;
     direction = Direction.start;
     isRunAway = false;
+    box.onClick.RemoveAllListeners();
     ComponentUtils.SetActiveTransform(transform, false);
   }
 
   private void Update() {
     switch (movingState) {
-      case MovingState.Moving: TimeCountdown(); break;
+      case MovingState.Moving: Moving(); TimeCountdown(); break;
       case MovingState.RunAway: RunAway(); break;
       case MovingState.Close: CloseBox(); break;
     }
@@ -90,7 +91,6 @@ public class BonusBoxHandler : BaseView {
       isRunAway = true;
       direction = Direction.end;
       _timeCountdown = 0;
-      movingState = MovingState.Close;
     } 
   }
 

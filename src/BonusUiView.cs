@@ -1,7 +1,6 @@
 using System;
 using System.Numerics;
 using UnityEngine;
-using UnityEngine.UI;
 
 /// <summary>
 /// ボーナスボックスの報酬。ボックス(Box)はギフトイベントが来ない時に出て、BonusBoxHandler.timeCountdown秒で去る。
@@ -33,8 +32,6 @@ public class BonusUiView : MonoBehaviour
 		{
 			return;
 		}
-		// 前に出た時の報酬を外す
-		box.GetComponent<Button>().onClick.RemoveAllListeners();
 		box.gameObject.SetActive(true);
 		box.InitBonusType(_bonusType);
 	}

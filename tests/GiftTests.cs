@@ -4,6 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 using GiftEvent = GiftUiView.GiftEvent;
+using Vector3 = UnityEngine.Vector3;
 
 /// <summary>
 /// Issue 8: gift events (flyer, phone), the bonus box and auto tap.
@@ -107,6 +108,8 @@ public class GiftTests : GameTest
 		Assert.Contains(Model.buildings, _b => _b.state == BuildingState.Building);
 		bonus.OpenBonusBox(BonusType.ConstructSpeedUp);
 		Assert.True(Host.Click(Box));
+		// the box gives only its own reward, not the last one's again
+		Assert.Equal(gold + 10000, Model.gold.Value);
 		Assert.All(Model.buildings, _b => Assert.Equal(BuildingState.BuildingComplete, _b.state));
 		Host.Frame();
 
@@ -133,13 +136,28 @@ public class GiftTests : GameTest
 	}
 
 	[Fact]
-	public void TheBonusBoxLeavesAfter20Seconds()
+	public void TheBonusBoxFliesBetweenItsLoopPointsThenRunsAwayAfter20Seconds()
 	{
 		EnterCity();
+		Transform bonus = Host.Find("GamePlay/Bonus").transform;
+		bonus.FindChild("LoopStart").position = new Vector3(-2f, 1f, 0f);
+		bonus.FindChild("LoopEnd").position = new Vector3(2f, 1f, 0f);
+		bonus.FindChild("End").position = new Vector3(10f, 0f, 0f);
+		Transform box = Host.Find(Box).transform;
 		BonusUiView.Instance.OpenBonusBox(BonusType.LittleGold);
-		Host.Wait(19.5f);
-		Assert.True(Shown(Box));
 		Host.Wait(1f);
+		Assert.True(box.position.x > 1f);
+		Host.Wait(18.5f);
+		Assert.True(Shown(Box));
+		Assert.True(box.position.x < 4f);
+
+		float farthest = 0f;
+		Assert.True(WaitUntil(() =>
+		{
+			farthest = System.Math.Max(farthest, box.position.x);
+			return !Shown(Box);
+		}));
+		Assert.True(farthest > 9.4f);
 		Assert.False(Host.Click(Box));
 	}
 
