@@ -230,7 +230,7 @@ public class Calendar : BaseView
             SetPreviousTaxRevenue(_tapCount);
         }
 
-        if (itemsRoot.childCount > scrollItemCount)
+        if (tapItems.Count > scrollItemCount)
         {
             // 지금 시점을 초과해서 증가한 item이 있으면 제거.
             for (int _i = scrollItemCount; _i < tapItems.Count; _i++)
@@ -365,12 +365,15 @@ public class Calendar : BaseView
         }
 
         SetScheduleOfTaxRevenue(0);
-        SetScheduleOfTaxRevenue();
+        if (!_hasMaxTapScheduler)
+            SetScheduleOfTaxRevenue();
 
-        currentItemIndex = 0;
+        // 待つ間に進んだタップの位置
+        int _currentTapCount = (int)(GamePlayContext.Instance.model.tapCount.Value % taxRevenueItemIndex);
+        currentItemIndex = _currentTapCount;
 
-        UpdateScrollOfset(0, true);
-        SelectCurrentItem(0);
+        UpdateScrollOfset(_currentTapCount, true);
+        SelectCurrentItem(_currentTapCount);
     }
 
     #region CreateItems

@@ -143,6 +143,10 @@ public class PolicyTests : GameTest
 		Assert.False(Shown(NewCityButton));
 		// 1,000 taps one by one would take long: the count starts there
 		Model.tapCount.Value = GameConst.ParagraphTapCountToPrestige;
+		// a building started on the cycle's last day (tap 1,079 = 3 * 270 + 269) runs past the calendar's items
+		Model.tapCount.Value = 1078;
+		TapCounted();
+		Assert.Single(Model.buildings);
 		Assert.True(Host.Click(NewCityButton));
 		Assert.True(Host.Click(Item + "NewCity/SelectButton"));
 		Assert.Equal("New city", TextAt(Alert + "Title"));
@@ -152,6 +156,7 @@ public class PolicyTests : GameTest
 		Assert.Equal(0, Model.tapCount.Value);
 		Assert.False(Shown(Window));
 		Assert.False(Shown(NewCityButton));
+		Assert.Empty(Host.Errors);
 	}
 
 	[Theory]
