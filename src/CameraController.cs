@@ -141,6 +141,7 @@ public class CameraController : MonoBehaviour {
 
 		CheckCameraMovingState ();
 		CheckCameraGesture();	
+		Shake ();
 	}
 
 	/// <summary>
@@ -184,6 +185,7 @@ public class CameraController : MonoBehaviour {
 		if(gesture.Phase == ContinuousGesturePhase.Started){
 			m_dragFlag = true;
 		}
+		isDraging = gesture.Phase != ContinuousGesturePhase.Ended;
 		//UGUIボタン上はドラッグ時の処理は無視
 		if (UguiEventUtils.IsPointerOverGameObject ()) {
 			return;
@@ -416,7 +418,7 @@ public class CameraController : MonoBehaviour {
 
 		}
 
-		if (camera.orthographicSize - (canZoom ? Level1_CameraOrthographicSize : _size) < 0.001f)
+		if (Mathf.Abs (camera.orthographicSize - (canZoom ? Level1_CameraOrthographicSize : _size)) < 0.001f)
 		{
 			if (cameraResetCallback != null && cameraMovingState == CameraMovingState.None) {
 				cameraResetCallback ();

@@ -95,9 +95,18 @@ public class HudTests : GameTest
 	public void CameraFollowsNewBuildingAndDragsWithinMap()
 	{
 		EnterCity();
+		Camera camera = Camera.main;
+		// the size-changed callback waits until the zoom out to the next level ends
+		bool zoomed = false;
+		GamePlayContext.Instance.view.buildingManager.CountupUsedMass(5);
+		camera.GetComponent<CameraController>().setCameraOrthgraphicSizeChangedCallback(() => zoomed = true);
+		Host.Frame();
+		Assert.False(zoomed);
+		Assert.True(WaitUntil(() => zoomed, 3f));
+		Assert.Equal(CameraController.Level2_CameraOrthographicSize, camera.orthographicSize, 2);
+
 		Host.Tap();
 		Host.Wait(2f);
-		Camera camera = Camera.main;
 		Vector3 building = GamePlayContext.Instance.view.GetBuildingList()[0].transform.position;
 		Assert.Equal(building.x, camera.transform.position.x, 0.05);
 
