@@ -117,6 +117,13 @@ public class SoundManager : MonoBehaviour
 
     private void Awake()
 	{
+		//先に残っているSoundManagerがあれば、こちらは使わない
+		if (Instance != this)
+		{
+			Destroy(this);
+			return;
+		}
+
 		//全てのBGM、SEを同時に再生できるように配列へ格納する
 		for (int i = 0; i < mBgmListener.Length; ++i)
         {

@@ -65,5 +65,12 @@ public class StartTests : GameTest
 		// SoundManager: BGM 2, SE 6, voice 1
 		Assert.All(sources.Take(2), _source => Assert.Equal(_bgm == 0, _source.mute));
 		Assert.All(sources.Skip(2).Take(6), _source => Assert.Equal(_se == 0, _source.mute));
+
+		// the first scene's manager again, as a scene load would bring it: the kept one goes on alone
+		GameObject again = new GameObject("SoundManager");
+		again.AddComponent<SoundManager>();
+		Host.Frame();
+		Assert.Empty(again.GetComponentsInChildren<AudioSource>());
+		Assert.Equal("Root", SoundManager.Instance.name);
 	}
 }
