@@ -103,6 +103,9 @@ public class UiMenuBuildingView : BaseView {
 		}
 		GamePlayContext.Instance.view.SetTimeScaleState (TimeScaleState.Start);
 		this.gameObject.SetActive(false);
+		// 項目を作る途中で閉じた時はローディングも閉じる
+		if (this.loadingScreen != null)
+			ComponentUtils.SetActiveGameobject (this.loadingScreen, false);
         Init();
 		this.tabGroup.Release();
 		this.ClearReserveList ();

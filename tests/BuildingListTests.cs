@@ -145,7 +145,14 @@ public class BuildingListTests : GameTest
 	public void TheListClosesByButtonAndByEscapeAndTapsCountAfter()
 	{
 		EnterCity();
+		// closed while its items are still being made: the loading screen goes too
+		Assert.True(Host.Click("GamePlay/GameCanvas/Menu/BuildingButton"));
+		Assert.True(Shown("GamePlay/Loading"));
+		Assert.True(Host.Click(Menu + "CloseButton"));
+		Assert.False(Shown("GamePlay/Loading"));
+
 		OpenList();
+		Assert.Equal(3, ListedIds().Length);
 		Host.Tap();
 		Assert.Equal(0, Model.tapCount.Value);
 		Assert.True(Host.Click(Menu + "CloseButton"));
