@@ -34,7 +34,13 @@ public class BuildingModel {
 			residentCount		= _buildingModel.residentCount,
 			name				= _buildingModel.name,
 			cameraZoomFlag		= _buildingModel.cameraZoomFlag,
-			reserveDiamondCost	= _buildingModel.reserveDiamondCost
+			reserveDiamondCost	= _buildingModel.reserveDiamondCost,
+			goldLevel			= _buildingModel.goldLevel,
+			foodLevel			= _buildingModel.foodLevel,
+			toolLevel			= _buildingModel.toolLevel,
+			rareToolLevel		= _buildingModel.rareToolLevel,
+			artistPoints		= _buildingModel.artistPoints,
+			informationPoints	= _buildingModel.informationPoints
 			};
 	}
 	public void ShallowCopy(BuildingModel _buildingModel)
@@ -44,10 +50,17 @@ public class BuildingModel {
 		mass				= _buildingModel.mass;
 		time				= _buildingModel.time;
 		cost				= _buildingModel.cost;
+		intervalGold		= _buildingModel.intervalGold;
 		residentCount		= _buildingModel.residentCount;
 		name				= _buildingModel.name;
 		cameraZoomFlag		= _buildingModel.cameraZoomFlag;
 		reserveDiamondCost	= _buildingModel.reserveDiamondCost;
+		goldLevel			= _buildingModel.goldLevel;
+		foodLevel			= _buildingModel.foodLevel;
+		toolLevel			= _buildingModel.toolLevel;
+		rareToolLevel		= _buildingModel.rareToolLevel;
+		artistPoints		= _buildingModel.artistPoints;
+		informationPoints	= _buildingModel.informationPoints;
 	}
 
 }

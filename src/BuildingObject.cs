@@ -12,10 +12,17 @@ public class Building : BuildingModel
         time = _src.time;
         mass = _src.mass;
         cost = _src.cost;
+        intervalGold = _src.intervalGold;
         residentCount = _src.residentCount;
         name = _src.name;
         cameraZoomFlag = _src.cameraZoomFlag;
         reserveDiamondCost = _src.reserveDiamondCost;
+        goldLevel = _src.goldLevel;
+        foodLevel = _src.foodLevel;
+        toolLevel = _src.toolLevel;
+        rareToolLevel = _src.rareToolLevel;
+        artistPoints = _src.artistPoints;
+        informationPoints = _src.informationPoints;
 	}
 
 	public Building(int _buildingId)
@@ -30,10 +37,17 @@ public class Building : BuildingModel
 		mass = _buildingModel.mass;
 		time = _buildingModel.time;
 		cost = _buildingModel.cost;
+		intervalGold = _buildingModel.intervalGold;
 		residentCount = _buildingModel.residentCount;
         name = _buildingModel.name;
         cameraZoomFlag = _buildingModel.cameraZoomFlag;
         reserveDiamondCost = _buildingModel.reserveDiamondCost;
+        goldLevel = _buildingModel.goldLevel;
+        foodLevel = _buildingModel.foodLevel;
+        toolLevel = _buildingModel.toolLevel;
+        rareToolLevel = _buildingModel.rareToolLevel;
+        artistPoints = _buildingModel.artistPoints;
+        informationPoints = _buildingModel.informationPoints;
 	}
 }
 [Serializable]

@@ -110,6 +110,8 @@ public class GamePlayTests : GameTest
 		EnterCity();
 
 		Assert.Equal(city, City());
+		// each building keeps its master data through the building list, the copy and the save
+		Assert.All(Model.buildings, _b => Assert.Equal(Master(_b.buildingId).intervalGold, _b.intervalGold));
 		Assert.Empty(Host.Errors);
 	}
 
