@@ -224,6 +224,8 @@ public class GridManager : BaseView
             {
                 continue;
             }
+            // 合わないグリッドを外すのは探索用の写し(リングには残す)
+            tempGrids = new List<GridHandler>(tempGrids);
 
             var probability = UnityEngine.Random.Range(0, 1000);
             // デフォルト集中率70%

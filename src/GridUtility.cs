@@ -324,7 +324,7 @@ public class GridUtility : MonoBehaviour
             for (int j = 0; j < _massCount + 1; j++)
             {
                 // 外周だけを繰り返すため
-                if (!(i < _massCount - 1 || j > _massCount - 1))
+                if (!(i < -_massCount + 1 || j > _massCount - 1))
                 {
                     continue;
                 }
@@ -348,7 +348,7 @@ public class GridUtility : MonoBehaviour
             for (int j = 0; j > -(_massCount + 1); j--)
             {
                 // 外周だけを繰り返すため
-                if (!(i < _massCount - 1 || j < _massCount - 1))
+                if (!(i < -_massCount + 1 || j < -_massCount + 1))
                 {
                     continue;
                 }
@@ -372,7 +372,7 @@ public class GridUtility : MonoBehaviour
             for (int j = 0; j > -(_massCount + 1); j--)
             {
                 // 外周だけを繰り返すため
-                if (!(i > _massCount - 1 || j < _massCount - 1))
+                if (!(i > _massCount - 1 || j < -_massCount + 1))
                 {
                     continue;
                 }

@@ -167,6 +167,19 @@ public class GamePlayTests : GameTest
 	}
 
 	[Fact]
+	public void BigBuildingsLeaveTheCellsWhereTheyDoNotFitToOthers()
+	{
+		EnterCity();
+		Func<int> ringCells = () => Enumerable.Range(1, 50).Sum(_ring => View.gridManager.GetGridListAtCircleByGroupId(_ring).Count);
+		int cells = ringCells();
+		for (int i = 0; i < 30; i++)
+		{
+			Assert.NotNull(View.gridManager.GetRandomGrid(Master(2002)));
+		}
+		Assert.Equal(cells, ringCells());
+	}
+
+	[Fact]
 	public void ReservedBuildingIsBuiltFirst()
 	{
 		EnterCity();
