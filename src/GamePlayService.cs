@@ -90,14 +90,14 @@ public class GamePlayService
 	}
 
 	/// <summary>
-	/// ゴールドが足りれば新しい建物を建て始める(予約した建物が先)
+	/// ゴールドが足りれば新しい建物を建て始める(予約した建物が先、建物セール中はセール価格)
 	/// </summary>
 	private void StartNewBuilding()
 	{
 		BuildingReserveModel _reserved = model.reservedBuildingIds.FirstOrDefault();
 		int _buildingId = _reserved != null ? _reserved.buildingId : GetBuildingIdByPolicy();
 		Building _building;
-		if (!model.buildingMap.TryGetValue(_buildingId, out _building) || model.gold.Value < _building.cost)
+		if (!model.buildingMap.TryGetValue(_buildingId, out _building) || model.gold.Value < GetConstructCost(_building))
 		{
 			return;
 		}
@@ -116,6 +116,7 @@ public class GamePlayService
 
 		BuildingObject _buildingObject = new BuildingObject(_buildingId, _grid.GetUnderGridIndexNo(), _grid.GetUnderGridPosition());
 		_buildingObject.ShallowCopy(_building);
+		_buildingObject.cost = GetConstructCost(_building);
 		BuildingHandler _handler = view.buildingManager.InitBuildingHandler(_grid, _buildingObject);
 		_handler.SetBindings(_buildingObject);
 
@@ -123,6 +124,14 @@ public class GamePlayService
 		AddBuildings(_buildingObject, _handler);
 		SubscribeTapDownUntileBuildComplete(_buildingObject);
 		tapBuildingAdditionStream.OnNext(_buildingObject);
+	}
+
+	/// <summary>
+	/// 建設費(建物セール中はBuildingSaleRate%)
+	/// </summary>
+	public int GetConstructCost(Building _building)
+	{
+		return GiftUiView.Instance.IsBuildingSaleTime() ? _building.cost * GiftEventConst.BuildingSaleRate / 100 : _building.cost;
 	}
 
 	private int GetBuildingIdByPolicy()

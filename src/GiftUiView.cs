@@ -208,7 +208,7 @@ public class GiftUiView : MonoBehaviour
 			GiftEventModel _choice = _list[Random.Range(0, _list.Count)];
 			AlertUiView.Instance.SetAlertMessage(AlertPopupType.TwoButtonAlert,
 				LabelUtils.GetLocalTextSet(MST_GiftEventConst.Instance.GetPeapleNo(_choice.buildingId).messageId,
-					BuildingName(_choice.buildingId), LabelUtils.GetGoldDigitFormat(Model.buildingMap[_choice.buildingId].cost)).text,
+					BuildingName(_choice.buildingId), LabelUtils.GetGoldDigitFormat(_service.GetConstructCost(Model.buildingMap[_choice.buildingId]))).text,
 				null, LabelUtils.GetLocalTextSet("Button_Cancel").text, LabelUtils.GetLocalTextSet("Button_Confirm").text,
 				null, () => ReserveBuilding(_choice.buildingId));
 			break;

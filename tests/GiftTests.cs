@@ -208,7 +208,8 @@ public class GiftTests : GameTest
 	public void TheSaleHalvesTheReserveCheckShowsOnTheCalendarAndEndsAfterItsTime()
 	{
 		EnterCity();
-		Image day = Host.Find("GamePlay/GameCanvas/Calendar/Panel/Clipping/Scroll/Items").GetComponentsInChildren<Image>()[0];
+		// a day ahead: the tap below moves the current day's mark
+		Image day = Host.Find("GamePlay/GameCanvas/Calendar/Panel/Clipping/Scroll/Items").GetComponentsInChildren<Image>()[3];
 		Color color = day.color;
 		Model.gold.Value = 100;
 		Model.diamond.Value = 100;
@@ -220,12 +221,16 @@ public class GiftTests : GameTest
 		Host.Wait(1f);
 		Assert.NotEqual(color, day.color);
 
-		// a 200 gold house: 100 gold is enough to reserve it in the sale, not after
+		// a 200 gold house: 100 gold is enough to reserve it in the sale, and the next tap builds it for that, not after
 		Assert.True(Host.Click("GamePlay/GameCanvas/Menu/BuildingButton"));
 		Assert.True(Host.Click(House));
 		Assert.True(Shown(Alert + "LeftButton"));
-		Assert.True(Host.Click(Alert + "LeftButton"));
+		Assert.True(Host.Click(Alert + "RightButton"));
 		Assert.True(Host.Click("GamePlay/MenuCanvas/BuildingMenu/CloseButton"));
+		TapCounted();
+		Assert.Equal(1001, Assert.Single(Model.buildings).buildingId);
+		Assert.Equal(0, Model.gold.Value);
+		Model.gold.Value = 100;
 		Host.Wait(18f);
 		Assert.True(GiftUiView.Instance.IsBuildingSaleTime());
 		Host.Wait(1.5f);
