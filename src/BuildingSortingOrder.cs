@@ -144,7 +144,11 @@ public class BuildingSortingOrder : MonoBehaviour
 
         for (int i = 0; i < buildingParts_cout; i++)
         {
-            buildingParts[i].GetComponent<SpriteRenderer>().sortingLayerName = "HUD";
+            //３Ｄモデルの場合、全てのコンポーネントのレイヤーを変える。
+            foreach (SpriteRenderer _rend in buildingParts[i].GetComponentsInChildren<SpriteRenderer>(true))
+            {
+                _rend.sortingLayerName = "HUD";
+            }
         }
     }
 

@@ -34,7 +34,7 @@ public class MST_PolicyConst : SingletonScriptableObject<MST_PolicyConst>
         for (int i = 0; i < _workData.Count; i++)
         {
             _a += _workData[i].rate;
-            if (_rate <= _a)
+            if (_rate < _a)
             {
                 _result = _workData[i].buildingId;
                 break;

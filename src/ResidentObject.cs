@@ -116,6 +116,11 @@ public class ResidentObject : ResidentModel, ILocked
                 onCountChangeStream.Dispose();
                 onCountChangeStream = null;
             }
+            if (onIsLockedChangeStream != null)
+            {
+                onIsLockedChangeStream.Dispose();
+                onIsLockedChangeStream = null;
+            }
 
             disposedValue = true;
         }
