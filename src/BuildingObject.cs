@@ -69,7 +69,7 @@ public class BuildingObject : Building, IDisposable, IGridObject
     private Subject<BuildingState> onStateChangeStream = new Subject<BuildingState>();
     private Subject<BuildingObject> onDestroyStream = new Subject<BuildingObject>();
 
-    public BuildingObject(BuildingObject _src) : base((Building)_src)
+    public BuildingObject(BuildingObject _src) : base(_src)
     {
         gridIndexNo = _src.gridIndexNo;
         position = _src.position;

@@ -192,7 +192,6 @@ public class BuildingUtility : MonoBehaviour
 				var _roundBuilding =
 					GamePlayContext.Instance.view.GetBuildingList()
 						.Where ((x) => x.GetUnderGridIndexNo () == _nearBuilding [j])
-						.Cast<BuildingHandler> ()
 						.FirstOrDefault ();
 				
 				if (_roundBuilding != null && _roundBuilding.GetBuildingParams ().buildingState == BuildingState.BuildingComplete && _roundBuilding.GetBuildingParams().buildingModel.buildingId == _building.GetBuildingParams().buildingSingleCompositeInfo[i].elementBuildingId_1) {

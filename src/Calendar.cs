@@ -17,7 +17,7 @@ public class Calendar : BaseView
     static float canvasWidth       = 1335.0f;
     static float itemWidth         = 50.0f;
     static int paddingOffset       = 7;     // 표시할 item의 index 거리.
-    static float scrollContentWidth = ((float)scrollItemCount * itemWidth) - canvasWidth / 2.0f + itemWidth / 2.0f;
+    static float scrollContentWidth = (scrollItemCount * itemWidth) - canvasWidth / 2.0f + itemWidth / 2.0f;
     static float stepScrollOffset  = itemWidth / scrollContentWidth;
     
     IDisposable tapObservable;
@@ -208,7 +208,7 @@ public class Calendar : BaseView
     {
         int _tapCount = (int)(GamePlayContext.Instance.model.tapCount.Value % taxRevenueItemIndex);
 
-        bool _isFirstCycle = (GamePlayContext.Instance.model.tapCount.Value < (long)taxRevenueItemIndex); 
+        bool _isFirstCycle = (GamePlayContext.Instance.model.tapCount.Value < taxRevenueItemIndex); 
 
         int _itemCount = Mathf.Min(scrollItemCount, itemsRoot.transform.childCount);
         for (int i = 0; i < _itemCount; i++)
@@ -316,7 +316,7 @@ public class Calendar : BaseView
             this.tapItems.Add(_tapItem);
         }
 
-        long _remainingEmptySlotCount = (long)scrollItemCount - (long)this.tapItems.Count;  // 남아있는 item의 수.
+        long _remainingEmptySlotCount = scrollItemCount - this.tapItems.Count;  // 남아있는 item의 수.
         bool _hasMaxTapScheduler = false;
         if(GamePlayContext.Instance.model.tapCount.Value + 270 > 10000)
         {

@@ -24,7 +24,7 @@ public class CalendarUtility  {
         
         //건물의 사이즈가 바뀌는 shape의 경우, 사이즈에 따른 스케일링...
         
-        _buildingTransform.localScale = new Vector3(50f * (1f - (float)(_building.mass - 1 ) * 0.25f ), 50f * (1f - (float)(_building.mass - 1 ) * 0.25f ), 1);
+        _buildingTransform.localScale = new Vector3(50f * (1f - (_building.mass - 1 ) * 0.25f ), 50f * (1f - (_building.mass - 1 ) * 0.25f ), 1);
 
         _buildingTransform.FindChild("Gauge").gameObject.SetActive(false);
         _buildingTransform.FindChild("Grass").gameObject.SetActive(false);
@@ -33,7 +33,7 @@ public class CalendarUtility  {
         
         if (_building.mass > 1)
         {
-            _srcBuilding.transform.localPosition = new Vector3(0, -50f * (1f - (float)(_building.mass - 1) * 0.25f), 0);
+            _srcBuilding.transform.localPosition = new Vector3(0, -50f * (1f - (_building.mass - 1) * 0.25f), 0);
         }
         else
         {

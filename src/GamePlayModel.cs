@@ -398,7 +398,7 @@ public class GamePlayModel
                 }
                 else
                 {
-                    resident.Add(_residentPair.Key,new ResidentObject((ResidentModel)_residentPair.Value));
+                    resident.Add(_residentPair.Key,new ResidentObject(_residentPair.Value));
                 }
             }
         }

@@ -34,7 +34,7 @@ public class GameStateMachine : BaseView {
 		// ステートマシンの生成
 		m_pStateMachine = new StateMachine<GameStateMachine>(this);
 		// 最初のステートを登録する
-		m_pStateMachine.SetCurrentState((State<GameStateMachine>)GameStateMachine_SplashState.Instance());
+		m_pStateMachine.SetCurrentState(GameStateMachine_SplashState.Instance());
 
 		// ステートマシンを管理下に置く
 		EntityManager.Instance().RegisterEntity(this);
@@ -68,16 +68,16 @@ public class GameStateMachine : BaseView {
 		switch(_gameState)
 		{
 		case GameState.Splash:
-			m_pStateMachine.ChangeState((State<GameStateMachine>)GameStateMachine_SplashState.Instance());
+			m_pStateMachine.ChangeState(GameStateMachine_SplashState.Instance());
 			break;
 		case GameState.Title:
-			m_pStateMachine.ChangeState((State<GameStateMachine>)GameStateMachine_TitleState.Instance());
+			m_pStateMachine.ChangeState(GameStateMachine_TitleState.Instance());
 			break;
 		case GameState.Tutorial:
-			m_pStateMachine.ChangeState((State<GameStateMachine>)GameStateMachine_TutorialState.Instance());
+			m_pStateMachine.ChangeState(GameStateMachine_TutorialState.Instance());
 			break;
 		case GameState.GamePlay:
-			m_pStateMachine.ChangeState((State<GameStateMachine>)GameStateMachine_GamePlayState.Instance());
+			m_pStateMachine.ChangeState(GameStateMachine_GamePlayState.Instance());
 			break;
 		}
 	}

@@ -39,7 +39,7 @@ public class GridHandler
     /// </summary>
     public void SetGridIndexNo(int _rowIndex, int _colIndex)
     {
-        gridParameter.gridModel.gridIndexNo = new Vector2((float)_rowIndex, (float)_colIndex);
+        gridParameter.gridModel.gridIndexNo = new Vector2(_rowIndex, _colIndex);
     }
 
     /// <summary>

@@ -25,8 +25,8 @@ public class GridUtility : MonoBehaviour
     /// </summary>
     public static Vector2 GetCenterGridIndexNo(int _row, int _col)
     {
-        int _x = Mathf.FloorToInt((float)(_row / 2));
-        int _y = Mathf.FloorToInt((float)(_col / 2));
+        int _x = Mathf.FloorToInt(_row / 2);
+        int _y = Mathf.FloorToInt(_col / 2);
 
         var _indexNo = new Vector2(_x, _y);
 
@@ -86,7 +86,7 @@ public class GridUtility : MonoBehaviour
     /// <param name="_targetUnderGridIndex">ポイント番号</param>
     public static void ReleaseGrid(Vector2 _targetUnderGridIndex)
     {
-        var grids = GamePlayContext.Instance.view.GetGridList().Where(x => x.GetUnderGridIndexNo() == _targetUnderGridIndex).Cast<GridHandler>().ToList();
+        var grids = GamePlayContext.Instance.view.GetGridList().Where(x => x.GetUnderGridIndexNo() == _targetUnderGridIndex).ToList();
         var _count = grids.Count;
 
         if (_count == 0)
@@ -157,7 +157,7 @@ public class GridUtility : MonoBehaviour
                     continue;
                 }
 
-                var _gridHandler = GridUtility.GetGridByIndexNo(_centerPointIndex + new Vector2((float)i, (float)j));
+                var _gridHandler = GridUtility.GetGridByIndexNo(_centerPointIndex + new Vector2(i, j));
                 _grids.Add(_gridHandler);
             }
         }

@@ -35,7 +35,7 @@ public class MST_BuildingConst : SingletonScriptableObject<MST_BuildingConst>
         int _count = _roadPositionData.roadVectorList.Count;
         for (int _index = 0; _index < _count; _index++)
         {
-            roadPointList.Add(new Vector2((float)_roadPositionData.roadVectorList[_index].x, (float)_roadPositionData.roadVectorList[_index].y));
+            roadPointList.Add(new Vector2(_roadPositionData.roadVectorList[_index].x, _roadPositionData.roadVectorList[_index].y));
         }
     }
 

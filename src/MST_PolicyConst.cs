@@ -52,7 +52,7 @@ public class MST_PolicyConst : SingletonScriptableObject<MST_PolicyConst>
     /// </summary>
     public PolicyModel GetSelectedPolicyModel(int _policyId)
     {
-        PolicyModel _model = masterPolicyData.Where(x => x.policyId == _policyId).Cast<PolicyModel>().FirstOrDefault();
+        PolicyModel _model = masterPolicyData.Where(x => x.policyId == _policyId).FirstOrDefault();
 
         return _model;
     }

@@ -226,16 +226,16 @@ public class PolicyItemHandler : BaseView
     switch (this.policyState)
     {
       case PolicyState.Resident:
-        this.lockButtonStateText.text = LabelUtils.GetLocalTextSet("Policy_Unlock_State_Resident", (object) this.policyModel.stateResident).text;
+        this.lockButtonStateText.text = LabelUtils.GetLocalTextSet("Policy_Unlock_State_Resident", this.policyModel.stateResident).text;
         break;
       case PolicyState.TapCount:
-        this.lockButtonStateText.text = LabelUtils.GetLocalTextSet("Policy_Unlock_State_TapCount", (object) this.policyModel.stateTapCount).text;
+        this.lockButtonStateText.text = LabelUtils.GetLocalTextSet("Policy_Unlock_State_TapCount", this.policyModel.stateTapCount).text;
         break;
       case PolicyState.Diamond:
-        this.lockButtonStateText.text = LabelUtils.GetLocalTextSet("Policy_Unlock_State_Diamond", (object) this.policyModel.stateDiamond).text;
+        this.lockButtonStateText.text = LabelUtils.GetLocalTextSet("Policy_Unlock_State_Diamond", this.policyModel.stateDiamond).text;
         break;
       case PolicyState.PrestigeCount:
-        this.lockButtonStateText.text = LabelUtils.GetLocalTextSet("Policy_Unlock_State_PrestigeCount", (object) this.policyModel.statePrestigeCount).text;
+        this.lockButtonStateText.text = LabelUtils.GetLocalTextSet("Policy_Unlock_State_PrestigeCount", this.policyModel.statePrestigeCount).text;
         break;
     }
   }
@@ -245,7 +245,7 @@ public class PolicyItemHandler : BaseView
     SoundManager.Instance.PlaySE("SE_Yes");
     if (this.policyItemType == PolicyItemType.Policy)
     {
-      AlertUiView.Instance.SetImageAlertMessage(AlertPopupType.OneButtonAlert, new StringBuilder("PolicyDetail/Policy_").AppendFormat("{0}_{1}", (object) (int) Application.systemLanguage, (object) this.policyModel.policyId).ToString(), (Action) null, LabelUtils.GetLocalTextSet("Button_Confirm").text, (Action) null, (Action) null);
+      AlertUiView.Instance.SetImageAlertMessage(AlertPopupType.OneButtonAlert, new StringBuilder("PolicyDetail/Policy_").AppendFormat("{0}_{1}", (int) Application.systemLanguage, this.policyModel.policyId).ToString(), null, LabelUtils.GetLocalTextSet("Button_Confirm").text, null, null);
     }
     else
     {
@@ -271,8 +271,8 @@ public class PolicyItemHandler : BaseView
         break;
       case PolicyItemType.PolicyWithNewCity:
         long totalResidentCount = ResidentModelUtils.GetTotalResidentCount();
-        string message = LabelUtils.GetLocalTextSet("PreStage_TapLimit_ConfirmMessage", (object) Mathf.CeilToInt(1.68f * (float) totalResidentCount), (object) Mathf.CeilToInt(0.0016f * (float) totalResidentCount)).text;
-        AlertUiView.Instance.SetAlertMessage(AlertPopupType.TwoButtonAlert, message, LabelUtils.LabelFormat(LabelUtils.GetLocalTextSet("PreStage_TapLimit_ConfirmMessage_Title").text), LabelUtils.GetLocalTextSet("Button_Cancel").text, LabelUtils.GetLocalTextSet("Button_Confirm").text, (Action) null, new Action(this.SelectPolicyWithPrestige));
+        string message = LabelUtils.GetLocalTextSet("PreStage_TapLimit_ConfirmMessage", Mathf.CeilToInt(1.68f * totalResidentCount), Mathf.CeilToInt(0.0016f * totalResidentCount)).text;
+        AlertUiView.Instance.SetAlertMessage(AlertPopupType.TwoButtonAlert, message, LabelUtils.LabelFormat(LabelUtils.GetLocalTextSet("PreStage_TapLimit_ConfirmMessage_Title").text), LabelUtils.GetLocalTextSet("Button_Cancel").text, LabelUtils.GetLocalTextSet("Button_Confirm").text, null, new Action(this.SelectPolicyWithPrestige));
         break;
     }
     PolicyManager.Instance.ResetBackgroundToSelected();
@@ -301,7 +301,7 @@ public class PolicyItemHandler : BaseView
         if (this.policyModel.stateDiamond <= 0L)
           break;
         RootContext.Instance.view.ClearEscapeEvent(true);
-        AlertUiView.Instance.SetAlertMessage(AlertPopupType.TwoButtonAlert, LabelUtils.GetLocalTextSet("Policy_UnlockByDiamond", (object) this.policyModel.stateDiamond).text, null, LabelUtils.GetLocalTextSet("Button_Cancel").text, LabelUtils.GetLocalTextSet("Button_Confirm").text, (Action) null, new Action(this.UnlockPolicyByDiamond));
+        AlertUiView.Instance.SetAlertMessage(AlertPopupType.TwoButtonAlert, LabelUtils.GetLocalTextSet("Policy_UnlockByDiamond", this.policyModel.stateDiamond).text, null, LabelUtils.GetLocalTextSet("Button_Cancel").text, LabelUtils.GetLocalTextSet("Button_Confirm").text, null, new Action(this.UnlockPolicyByDiamond));
         break;
     }
   }
@@ -318,8 +318,7 @@ public class PolicyItemHandler : BaseView
     if (GamePlayContext.Instance.model.diamond.Value < this.policyModel.stateDiamond)
     {
       RootContext.Instance.view.ClearEscapeEvent(true);
-      string text = LabelUtils.GetLocalTextSet("Alert_DiamondNotEnough").text;
-      AlertUiView.Instance.SetAlertMessage(AlertPopupType.TwoButtonAlert, text, null, LabelUtils.LabelFormat(LabelUtils.GetLocalTextSet("Button_Cancel").text), LabelUtils.LabelFormat(LabelUtils.GetLocalTextSet("GiftEvent_GotoStore").text), (Action) null, new Action(this.GotoStoreFromPolicyPopup));
+      AlertUiView.Instance.SetAlertMessage(AlertPopupType.TwoButtonAlert, LabelUtils.GetLocalTextSet("Alert_DiamondNotEnough").text, null, LabelUtils.LabelFormat(LabelUtils.GetLocalTextSet("Button_Cancel").text), LabelUtils.LabelFormat(LabelUtils.GetLocalTextSet("GiftEvent_GotoStore").text), null, new Action(this.GotoStoreFromPolicyPopup));
     }
     else
     {

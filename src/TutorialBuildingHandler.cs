@@ -257,11 +257,11 @@ public class TutorialBuildingHandler : BaseView
 			ComponentUtils.SetActiveTransform(constructing, false);
 
 			if (this.buildingParameter.buildingModel.buildingId == 1000011){
-				AlertUiView.Instance.ShowWorldViewHUDMessageToPeopleAmount(ElementId.Gold, this.buildingParameter.buildingModel.residentCount, (Vector2)transform.position);
+				AlertUiView.Instance.ShowWorldViewHUDMessageToPeopleAmount(ElementId.Gold, this.buildingParameter.buildingModel.residentCount, transform.position);
 			} else if (this.buildingParameter.buildingModel.buildingId == 1001001){
-				AlertUiView.Instance.ShowWorldViewHUDMessageToPeopleAmount(ElementId.Food, this.buildingParameter.buildingModel.residentCount, (Vector2)transform.position);
+				AlertUiView.Instance.ShowWorldViewHUDMessageToPeopleAmount(ElementId.Food, this.buildingParameter.buildingModel.residentCount, transform.position);
 			} else {
-				AlertUiView.Instance.ShowWorldViewHUDMessageToPeopleAmount(ElementId.Food, this.buildingParameter.buildingModel.residentCount, (Vector2)transform.position);
+				AlertUiView.Instance.ShowWorldViewHUDMessageToPeopleAmount(ElementId.Food, this.buildingParameter.buildingModel.residentCount, transform.position);
 			}
 		}
 

@@ -239,7 +239,7 @@ public class UiMenuAchievementView : BaseView
 		GameObject rcItem = null;
 
 		rcItem = Instantiate (this.achievementListItemRC);
-		var itemMenu = rcItem.GetComponent<AchievementMenuItem>() as AchievementMenuItemBase;
+		var itemMenu = rcItem.GetComponent<AchievementMenuItem>();
 		itemMenu.Setup (_list, _score, _currentStatus, _iconSprite, _receiveDiamondRequest);
 		return rcItem;
 	}
