@@ -14,6 +14,6 @@ public class BuildingCompositeModel {
 	public int compositeBuildingId;
 	public int compositeOrder;
 	//n_ 1:単体合成　2:複数合成　3:吸収合成
-	public int compositeType = 1;
+	public int compositeType = (int)BuildingCompositeRotation.Single;
 
 }

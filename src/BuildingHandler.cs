@@ -346,7 +346,7 @@ public class BuildingHandler : BaseView
             {
                 SoundManager.Instance.PlaySE("SE_Construct");
 
-                if (fillAmount > 0.2f)
+                if (fillAmount > GameConst.StopBuildingConstructingRate)
                 {
                     sortingOrder.OpenBuildingParts(fillAmount, constructing);
                 }

@@ -172,7 +172,7 @@ public class BuildingMenuItemBaseHandler : BaseView
         string labelID = null;
         
         //特殊キャンペーンの内容
-        int bonusMagnification = GiftUiView.Instance.IsBuildingSaleTime() ? 50 : 100;
+        int bonusMagnification = GiftUiView.Instance.IsBuildingSaleTime() ? GiftEventConst.BuildingSaleRate : 100;
 
         //現存する建家に対する解放タップ数
         long tap = GamePlayContext.Instance.model.maxTotalTapCount.Value > GamePlayContext.Instance.model.tapCount.Value ? GamePlayContext.Instance.model.maxTotalTapCount.Value : GamePlayContext.Instance.model.tapCount.Value;
@@ -185,7 +185,7 @@ public class BuildingMenuItemBaseHandler : BaseView
         {
             labelID = "Alert_GoldNotEnough";
         }
-        else if (model.reservedBuildingCount.Value >= 5)
+        else if (model.reservedBuildingCount.Value >= GameConst.BuildingReserveMaxCount)
         {
             labelID = "BuildingList_AlertMaxReserve";
         }

@@ -10,7 +10,7 @@ using UniRx;
 public class Calendar : BaseView
 {
     const int scrollItemCount      = 283;  // 스크롤 가능 한 item 갯수.
-    const int taxRevenueItemIndex  = 270;
+    const int taxRevenueItemIndex  = GameConst.TapCountPerTaxRevenu;
     const float scrollMinRange     = 1e-6f;
     
     // For Scroll 구현.
@@ -157,7 +157,7 @@ public class Calendar : BaseView
         if (tapItems.Count > _index && tapItems[_index].content != null )
             return;
 
-        if( GamePlayContext.Instance.model.tapCount.Value - _currentSeed + _index >= 10000)
+        if( GamePlayContext.Instance.model.tapCount.Value - _currentSeed + _index >= GameConst.MaxTapCountToPreStage)
         {
             return;
         }
@@ -218,7 +218,7 @@ public class Calendar : BaseView
 
             _tapItem.ClearContent();
 
-            if (i < 6)
+            if (i < GameConst.CalendarPaddingItemCount)
                 _tapItem.SetType(_isFirstCycle ? TapItem.ItemType.Empty : TapItem.ItemType.Default);
             else
                 _tapItem.SetType(TapItem.ItemType.Default);
@@ -241,9 +241,9 @@ public class Calendar : BaseView
         }
 
         // 만일 캘린더의 하루가 10,000회 이상이라면...
-        if (GamePlayContext.Instance.model.tapCount.Value - _tapCount + 270 > 10000)
+        if (GamePlayContext.Instance.model.tapCount.Value - _tapCount + taxRevenueItemIndex > GameConst.MaxTapCountToPreStage)
         {
-            long _remainCount = 10000 - GamePlayContext.Instance.model.tapCount.Value;
+            long _remainCount = GameConst.MaxTapCountToPreStage - GamePlayContext.Instance.model.tapCount.Value;
             for (int _i = (int)_remainCount + 1 + _tapCount ; _i < tapItems.Count; _i++)
             {
                 tapItems[_i].SetType(TapItem.ItemType.Empty);
@@ -270,10 +270,10 @@ public class Calendar : BaseView
     // 이전에 원을 돌기 이전의 세금 아이콘 셋팅
     private void SetPreviousTaxRevenue(int _currentTapCount)
     {
-        if (_currentTapCount >= 6)
+        if (_currentTapCount >= GameConst.CalendarPaddingItemCount)
             return;
 
-        int _paddingIndex = 6 - _currentTapCount;
+        int _paddingIndex = GameConst.CalendarPaddingItemCount - _currentTapCount;
         TapItem _lastTaxTapItem =  itemsRoot.GetChild(_paddingIndex).GetComponent<TapItem>();
 
         SetScheduleOfTaxRevenueToTapItem(_lastTaxTapItem);
@@ -294,7 +294,7 @@ public class Calendar : BaseView
 
         // 이전 주기의 6칸을 고정하기위해 이전의 태그아이템 6 칸을 가지고 옴.
         previousCycleItems.Clear();
-        for (int _i = 0; _i < 6; _i++)
+        for (int _i = 0; _i < GameConst.CalendarPaddingItemCount; _i++)
         {
             previousCycleItems.Add(itemsRoot.GetChild(_i).GetComponent<TapItem>());
         }
@@ -318,9 +318,9 @@ public class Calendar : BaseView
 
         long _remainingEmptySlotCount = scrollItemCount - this.tapItems.Count;  // 남아있는 item의 수.
         bool _hasMaxTapScheduler = false;
-        if(GamePlayContext.Instance.model.tapCount.Value + 270 > 10000)
+        if(GamePlayContext.Instance.model.tapCount.Value + taxRevenueItemIndex > GameConst.MaxTapCountToPreStage)
         {
-            _remainingEmptySlotCount = 10000 - GamePlayContext.Instance.model.tapCount.Value;
+            _remainingEmptySlotCount = GameConst.MaxTapCountToPreStage - GamePlayContext.Instance.model.tapCount.Value;
             _hasMaxTapScheduler = true;
         }
 
@@ -391,7 +391,7 @@ public class Calendar : BaseView
         {
             TapItem _tapItem = CreateTapItem();
 
-            if (i < 6)
+            if (i < GameConst.CalendarPaddingItemCount)
             {
                 _tapItem.SetType(TapItem.ItemType.Empty);
                 continue;

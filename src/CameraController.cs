@@ -522,7 +522,7 @@ public class CameraController : MonoBehaviour {
 	public void CameraMotionEnd()
 	{
 		transform.GetComponent<Animator> ().enabled = false;
-		camera.orthographicSize = 8f;
+		camera.orthographicSize = MaxTapComplete_CameraOrthographicSize;
 		cameraZoomOutFinished = true;
 	}
 

@@ -95,7 +95,7 @@ public class FlyerHandler : BaseView
 	void TimeCountdown()
 	{
 		_timeCountdown = DateTimeUtils.CountUpSecond(_timeCountdown, 1);
-		if (_timeCountdown >= 10)
+		if (_timeCountdown >= GiftEventConst.IntervalFlyerShowTime)
 		{
 			direction = Direction.end;
 			_timeCountdown = 0;
@@ -106,7 +106,7 @@ public class FlyerHandler : BaseView
 	{
 		_waitTime += Time.deltaTime;
 		
-		if (_waitTime >= 0.1f)
+		if (_waitTime >= GiftEventConst.FlyerWaitTime)
 		{
 			_waitTime = 0;
 			SetNextDampingTime();

@@ -229,7 +229,7 @@ public class GridManager : BaseView
 
             var probability = UnityEngine.Random.Range(0, 1000);
             // デフォルト集中率70%
-            var concentrationRate = 70;
+            var concentrationRate = GameConst.RateToStayInGridLine;
             if (GamePlayContext.Instance.model.selectedPolicyType.Value > 0)
             {
                 // 選択した開拓方針から集中率を取る

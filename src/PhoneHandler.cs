@@ -60,7 +60,7 @@ public class PhoneHandler : BaseView
     void TimeCountdown()
     {
         _timeCountdown = DateTimeUtils.CountUpSecond(_timeCountdown, 1);
-        if (_timeCountdown >= 10)
+        if (_timeCountdown >= GiftEventConst.IntervalFlyerShowTime)
         {
             movingState = MovingState.RunAway;
             _timeCountdown = 0;

@@ -131,10 +131,10 @@ public class PolicyItemHandler : BaseView
       case PolicyItemType.PolicyWithNewCity:
         this.policyTitle.text = LabelUtils.GetLocalTextSet("Policy_WithNewStige").text;
         this.policyDetail.text = LabelUtils.GetLocalTextSet("Policy_WithNewStige_Detail").text;
-        this.lockButtonStateText.text = LabelUtils.GetLocalTextSet("Policy_Unlock_State_TapCount", (object) 1000L).text;
-        this.thumbnailImage.sprite = PolicyManager.Instance.policyThumbnailRCS[99];
+        this.lockButtonStateText.text = LabelUtils.GetLocalTextSet("Policy_Unlock_State_TapCount", GameConst.ParagraphTapCountToPrestige).text;
+        this.thumbnailImage.sprite = PolicyManager.Instance.policyThumbnailRCS[PolicyManager.NewCityThumbnailId];
         ComponentUtils.SetActiveTransform(this.policyDetail.transform, true);
-        if (GamePlayContext.Instance.model.tapCount.Value >= 1000L)
+        if (GamePlayContext.Instance.model.tapCount.Value >= GameConst.ParagraphTapCountToPrestige)
         {
           this.isUnlocked = true;
           this.canClick = true;
@@ -251,8 +251,8 @@ public class PolicyItemHandler : BaseView
     {
       if (this.policyItemType != PolicyItemType.PolicyWithNewCity)
         return;
-      string digitFormat = LabelUtils.GetGoldDigitFormat(420000 * (BigInteger) (GamePlayContext.Instance.model.preStageCount.Value + 1L));
-      AlertUiView.Instance.SetAlertMessage(AlertPopupType.OneButtonAlert, LabelUtils.LabelFormat(LabelUtils.GetLocalTextSet("PreStage_TapLimit_ConfirmMessage", (object) digitFormat, (object) 400).text), null, null, LabelUtils.GetLocalTextSet("Button_Confirm").text, (Action) null, (Action) null);
+      string digitFormat = LabelUtils.GetGoldDigitFormat(GameConst.PreStageBonus_Gold * (BigInteger) (GamePlayContext.Instance.model.preStageCount.Value + 1L));
+      AlertUiView.Instance.SetAlertMessage(AlertPopupType.OneButtonAlert, LabelUtils.LabelFormat(LabelUtils.GetLocalTextSet("PreStage_TapLimit_ConfirmMessage", digitFormat, GameConst.PreStageBonus_Diamond).text), null, null, LabelUtils.GetLocalTextSet("Button_Confirm").text, null, null);
     }
   }
 

@@ -9,7 +9,7 @@ using UnityEngine.UI;
 public class PolicyManager : MonoBehaviour
 {
 	// 新しい街の項目のサムネイル
-	private const int NewCityThumbnailId = 99;
+	public const int NewCityThumbnailId = 99;
 	// ボタンの画像 1: 選択できる、2: 解放できる、3: ロック中
 	private const int ButtonIconCount = 3;
 

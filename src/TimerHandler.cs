@@ -83,7 +83,7 @@ public class TimerHandler : BaseView
 
 	private void UpdateTaxGauge(long _tapCount)
 	{
-		var _overTaxAmount = _tapCount % 270;
+		var _overTaxAmount = _tapCount % GameConst.TapCountPerTaxRevenu;
 
 		if (gaugeCounter != null)
 		{
@@ -93,8 +93,8 @@ public class TimerHandler : BaseView
 		}
 
 		var _currentAmount = taxGauge.fillAmount;
-		gaugeTargetAmount = _overTaxAmount / 270f;
-		var _step = (gaugeTargetAmount - _currentAmount) / (float)GaugeUpdateCount;
+		gaugeTargetAmount = _overTaxAmount / (float)GameConst.TapCountPerTaxRevenu;
+		var _step = (gaugeTargetAmount - _currentAmount) / GaugeUpdateCount;
 
 		if (Mathf.Abs(_step) > GaugeUpdateMinChange)
 		{

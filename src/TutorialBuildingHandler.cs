@@ -266,7 +266,7 @@ public class TutorialBuildingHandler : BaseView
 		}
 
 		if (_buildingState != BuildingState.BuildingComplete){
-			if (gradualAparence > 0.2f){
+			if (gradualAparence > GameConst.StopBuildingConstructingRate){
 				sortingOrder.OpenBuildingParts(gradualAparence, constructing);
 			}
 

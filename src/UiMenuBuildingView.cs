@@ -172,14 +172,14 @@ public class UiMenuBuildingView : BaseView {
 				var _menuItem = this.buildingListItemsRoot.GetChild (i);
 				BuildingMenuItemUtility.UpdateBuildingMenuItem (
 					_item, _menuItem, this.buildableIds.Where(_id => _id ==_item.Item1.buildingId).Take(1).Count() == 0,
-					this.pickupBuildings.Where(_policyModel => _policyModel.buildingId == _item.Item1.buildingId && _policyModel.rate >= 200).FirstOrDefault() != null,
+					this.pickupBuildings.Where(_policyModel => _policyModel.buildingId == _item.Item1.buildingId && _policyModel.rate >= GameConst.PickupBuildingRatethreshold).FirstOrDefault() != null,
 					(_buildingId) => this.AddReservedBuilding(_buildingId));
 				_menuItem.gameObject.SetActive (true);
 			} else {
 				BuildingMenuItemUtility.CreateBuildingMenuItem (
 					_item, this.buildingListItemsRoot,
 					this.buildableIds.Where(_id => _id ==_item.Item1.buildingId).Take(1).Count() == 0,
-					this.pickupBuildings.Where(_policyModel => _policyModel.buildingId == _item.Item1.buildingId && _policyModel.rate >= 200).FirstOrDefault() != null,
+					this.pickupBuildings.Where(_policyModel => _policyModel.buildingId == _item.Item1.buildingId && _policyModel.rate >= GameConst.PickupBuildingRatethreshold).FirstOrDefault() != null,
 					(_buildingId) => this.AddReservedBuilding(_buildingId));
 				yield return null;
 			}

@@ -80,7 +80,7 @@ public class UiMenuResidentView : BaseView
 		foreach(int residentId in model.resident.Keys)
 		{
 			// 市長
-			if( residentId == 101 )
+			if( residentId == GameConst.DefaultResidentKey )
 			{
 				continue;
 			}

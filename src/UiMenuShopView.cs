@@ -126,7 +126,7 @@ public class UiMenuShopView : BaseView
 			
 			diamondObserver = _model.diamond.AsObservable().Subscribe(_diamond => {
 				
-				UiMenuUtility.SetEnabledButton(this.buyGoldButton, (100 <= _diamond));
+				UiMenuUtility.SetEnabledButton(this.buyGoldButton, (GameConst.BuyGoldDiamondCost <= _diamond));
 
 			}).AddTo(this);
 		}
@@ -138,7 +138,7 @@ public class UiMenuShopView : BaseView
 			}
 			
 			//show goldcostText
-			this.buyGoldCostText.text = LabelUtils.GetGoldDigitFormat(100);
+			this.buyGoldCostText.text = LabelUtils.GetGoldDigitFormat(GameConst.BuyGoldDiamondCost);
 
 			this.buyGoldButton.onClick.RemoveAllListeners();
 			this.buyGoldButton.onClick.AddListener(OnBuyGoldButtonClick);
@@ -152,7 +152,7 @@ public class UiMenuShopView : BaseView
 			return;
 		}
 		
-		GamePlayContext.Instance.service.UseDiamond(100, () => {
+		GamePlayContext.Instance.service.UseDiamond(GameConst.BuyGoldDiamondCost, () => {
 			
 			GamePlayContext.Instance.model.gold.Value += this.buyGoldCount;
 		});

@@ -22,11 +22,11 @@ public class UiMenuUtility
 	/// </summary>
 	public static BigInteger GetBuyGoldRetrun(GamePlayModel _model)
 	{
-		BigInteger _generate = ResidentModelUtils.GetTotalTaxRevenue() * 10;
+		BigInteger _generate = ResidentModelUtils.GetTotalTaxRevenue() * GameConst.BuyGoldTaxRevenueFactor;
 		
-		if(_generate < 100000)
+		if(_generate < GameConst.BuyGoldMinValue)
 		{
-			return 100000;
+			return GameConst.BuyGoldMinValue;
 		}
 		
 		return _generate;
