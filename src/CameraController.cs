@@ -206,7 +206,7 @@ public class CameraController : MonoBehaviour {
 
 			camera.transform.position = Camera.main.ScreenToWorldPoint(screenSpace);
 
-			//撮影限ides
+			//撮影限界
 			LimitCheckAndFix ();
 
         }
@@ -445,7 +445,7 @@ public class CameraController : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// 撮影限ides　チェックと修正
+	/// 撮影限界　チェックと修正
 	/// </summary>
 	private void LimitCheckAndFix()
 	{

@@ -163,7 +163,7 @@ public class GridHandler
     }
 
     /// <summary>
-    /// GridのパラメーターをリセットⅡUnusedにする
+    /// GridのパラメーターをリセットしてUnusedにする
     /// </summary>
     public void ResetGridParameter()
     {
