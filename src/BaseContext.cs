@@ -189,8 +189,8 @@ public class BaseContext : ApplicationUtils
 
 	private Tuple<string,string> GetFabricParameterFromContentType ( FabricContentType _type )
 	{
-		string fubricType = Enum.GetName (typeof (FabricContentType), _type);
-		return Tuple.Create<string,string>("analyticsSend" + fubricType, fubricType);
+		string fabricType = Enum.GetName (typeof (FabricContentType), _type);
+		return Tuple.Create<string,string>("analyticsSend" + fabricType, fabricType);
 	}
 
 	/// <summary>

@@ -128,12 +128,12 @@ public class BuildingMenuItemBaseHandler : BaseView
         }
         else // ギフトとかによる解除
         {
-            GiftEventModel model2 = SingletonScriptableObject<MST_GiftEventConst>.Instance.GetGiftEventData (building.buildingId);
+            GiftEventModel giftEventData = SingletonScriptableObject<MST_GiftEventConst>.Instance.GetGiftEventData (building.buildingId);
 
             // (解放条件)
-            if (model2 != null)
+            if (giftEventData != null)
             {
-                unlockConditionValueText.text = LabelUtils.LabelFormat(LabelUtils.GetLocalTextSet ("BuildingList_ReleaseConditionPeapleExtension").text, model2.residentCount.ToString("#,0"));
+                unlockConditionValueText.text = LabelUtils.LabelFormat(LabelUtils.GetLocalTextSet ("BuildingList_ReleaseConditionPeapleExtension").text, giftEventData.residentCount.ToString("#,0"));
             }
             // 解放条件なし
             else

@@ -62,7 +62,7 @@ public class BuildingUtility : MonoBehaviour
 		bool _compositeCheckd = true;
 		List<BuildingHandler> _roundBuildings = new List<BuildingHandler> ();
 		int _newCompositeBuildingId = 0;
-		Vector2 _destoryUnderGridIndexNo = Vector2.zero;
+		Vector2 _compositeUnderGridIndexNo = Vector2.zero;
 
 		for (int i = 0; i < _positionCount; i++) {
 
@@ -72,7 +72,7 @@ public class BuildingUtility : MonoBehaviour
 			List<GridHandler> _targetGrids = _aroundGrids [_direction];
 
 			// 4方向によって5*2(10)大きさのグリッドが異なるため、方向の合成の起点を計算する(右下は起点)
-			_destoryUnderGridIndexNo = GridUtility.GetMultiCompositeUnderPoint ( GamePlayContext.Instance.view.gridManager.GetGridDictionary () [_building.GetUnderGridIndexNo()], _direction, (_building.GetBuildingParams ().buildingModel.mass + 1));
+			_compositeUnderGridIndexNo = GridUtility.GetMultiCompositeUnderPoint ( GamePlayContext.Instance.view.gridManager.GetGridDictionary () [_building.GetUnderGridIndexNo()], _direction, (_building.GetBuildingParams ().buildingModel.mass + 1));
 
 			// 周りの建物を確認
 			for (int j = 0; j < _compositionCount; j++) {
@@ -129,7 +129,7 @@ public class BuildingUtility : MonoBehaviour
 			GamePlayContext.Instance.view.SetTapSwitch (TapState.TapOff);
 
 			// 新しく建物の出現位置グリッドを更新
-			UpdateUnderGridIndexToMultiComposite (_destoryUnderGridIndexNo ,_building, _roundBuildings);
+			UpdateUnderGridIndexToMultiComposite (_compositeUnderGridIndexNo ,_building, _roundBuildings);
 					
 			// タップした建物、周りの建物を削除
 			DestoryBuilding (_building);
@@ -141,7 +141,7 @@ public class BuildingUtility : MonoBehaviour
 			}
 
 			// 新しい合成建物を作る
-			GamePlayContext.Instance.view.buildingManager.CompositeBuilding (_newCompositeBuildingId ,GridUtility.GetGridByIndexNo (_destoryUnderGridIndexNo));
+			GamePlayContext.Instance.view.buildingManager.CompositeBuilding (_newCompositeBuildingId ,GridUtility.GetGridByIndexNo (_compositeUnderGridIndexNo));
 		}
 
 		_roundBuildings.Clear ();
@@ -389,10 +389,10 @@ public class BuildingUtility : MonoBehaviour
 	public static BuildingHandler GetBuildingCompositionPoint (BuildingHandler _building ,BuildingHandler _nearBuilding){
 
 		// 中心点との距離：building位置 <= near位置の場合、building位置に合成
-		float _distanceForNear = Vector2.Distance(_building.GetUnderGridPosition(), GridManager.centerGridPosition);
-		float _distanceForBuilding = Vector2.Distance(_nearBuilding.GetUnderGridPosition(), GridManager.centerGridPosition);
+		float _distanceForBuilding = Vector2.Distance(_building.GetUnderGridPosition(), GridManager.centerGridPosition);
+		float _distanceForNear = Vector2.Distance(_nearBuilding.GetUnderGridPosition(), GridManager.centerGridPosition);
 
-		BuildingHandler _resultBuilding = (_distanceForNear <= _distanceForBuilding) ? _building : _nearBuilding;
+		BuildingHandler _resultBuilding = (_distanceForBuilding <= _distanceForNear) ? _building : _nearBuilding;
 
 		return _resultBuilding;
 

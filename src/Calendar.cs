@@ -149,15 +149,15 @@ public class Calendar : BaseView
     {
         // 현재 Index 기준.
         int _originalIndex = currentItemIndex;
-        long _currentSeed = GamePlayContext.Instance.model.tapCount.Value % taxRevenueItemIndex;
+        long _currentTapCount = GamePlayContext.Instance.model.tapCount.Value % taxRevenueItemIndex;
 
         if (currentItemIndex == -1)
-            _originalIndex = (int)_currentSeed;
+            _originalIndex = (int)_currentTapCount;
 
         if (tapItems.Count > _index && tapItems[_index].content != null )
             return;
 
-        if( GamePlayContext.Instance.model.tapCount.Value - _currentSeed + _index >= GameConst.MaxTapCountToPreStage)
+        if( GamePlayContext.Instance.model.tapCount.Value - _currentTapCount + _index >= GameConst.MaxTapCountToPreStage)
         {
             return;
         }
@@ -206,7 +206,7 @@ public class Calendar : BaseView
     // TapItem Index 리셋.
     private void InitializeTapItems()
     {
-        int _tapCount = (int)(GamePlayContext.Instance.model.tapCount.Value % taxRevenueItemIndex);
+        int _currentTapCount = (int)(GamePlayContext.Instance.model.tapCount.Value % taxRevenueItemIndex);
 
         bool _isFirstCycle = (GamePlayContext.Instance.model.tapCount.Value < taxRevenueItemIndex); 
 
@@ -227,7 +227,7 @@ public class Calendar : BaseView
         
         if (!_isFirstCycle)
         {
-            SetPreviousTaxRevenue(_tapCount);
+            SetPreviousTaxRevenue(_currentTapCount);
         }
 
         if (tapItems.Count > scrollItemCount)
@@ -241,21 +241,21 @@ public class Calendar : BaseView
         }
 
         // 만일 캘린더의 하루가 10,000회 이상이라면...
-        if (GamePlayContext.Instance.model.tapCount.Value - _tapCount + taxRevenueItemIndex > GameConst.MaxTapCountToPreStage)
+        if (GamePlayContext.Instance.model.tapCount.Value - _currentTapCount + taxRevenueItemIndex > GameConst.MaxTapCountToPreStage)
         {
             long _remainCount = GameConst.MaxTapCountToPreStage - GamePlayContext.Instance.model.tapCount.Value;
-            for (int _i = (int)_remainCount + 1 + _tapCount ; _i < tapItems.Count; _i++)
+            for (int _i = (int)_remainCount + 1 + _currentTapCount ; _i < tapItems.Count; _i++)
             {
                 tapItems[_i].SetType(TapItem.ItemType.Empty);
             }
-            SetScheduleOfMaxTap((int)_remainCount + _tapCount);
+            SetScheduleOfMaxTap((int)_remainCount + _currentTapCount);
         }
         else
         {
             SetScheduleOfTaxRevenue();
         }
             
-        FetchBuildingConstructingToSchedule(_tapCount);
+        FetchBuildingConstructingToSchedule(_currentTapCount);
 
         if( currentItemIndex != -1 )
         {
@@ -263,8 +263,8 @@ public class Calendar : BaseView
             currentItemIndex = -1;
         }
 
-        UpdateScrollOfset(_tapCount, true);
-        SelectCurrentItem(_tapCount);
+        UpdateScrollOfset(_currentTapCount, true);
+        SelectCurrentItem(_currentTapCount);
     }
 
     // 이전에 원을 돌기 이전의 세금 아이콘 셋팅
@@ -326,21 +326,21 @@ public class Calendar : BaseView
 
         int _tapItemCount = this.tapItems.Count;
         bool _isActiveBuildingConstructDayTime = GiftUiView.Instance.IsBuildingSaleTime();
-        int _removeCount = 0;
+        int _reusedCount = 0;
         for (int i = 0; i < scrollItemCount; i++)
         {
             // 제거가 되지 않은 TapItems 
             if (i >= _tapItemCount)
             {
-                if (_tmpObjects.Count > _removeCount)
+                if (_tmpObjects.Count > _reusedCount)
                 {
-                    GameObject _originalTaps = _tmpObjects[_removeCount];
-                    _originalTaps.transform.SetParent(itemsRoot);
-                    _originalTaps.SetActive(true);
-                    TapItem _tapItem = _originalTaps.GetComponent<TapItem>();
+                    GameObject _reusedItem = _tmpObjects[_reusedCount];
+                    _reusedItem.transform.SetParent(itemsRoot);
+                    _reusedItem.SetActive(true);
+                    TapItem _tapItem = _reusedItem.GetComponent<TapItem>();
                     _tapItem.Reset();
                     this.tapItems.Add(_tapItem);
-                    _removeCount++;
+                    _reusedCount++;
                 }
                 else
                     this.tapItems.Add(CreateTapItem());
@@ -350,7 +350,7 @@ public class Calendar : BaseView
                 this.tapItems[i].StartSaleAnimation(i);
         }
 
-        for (int _i = _removeCount; _i < _tmpObjects.Count; _i ++)
+        for (int _i = _reusedCount; _i < _tmpObjects.Count; _i ++)
         {
             Destroy(_tmpObjects[_i].gameObject);
         }

@@ -6,7 +6,7 @@ public static class DebugUtils
 	/// <summary>
 	/// デバッグ用のマップの色。
 	/// </summary>
-	public static int IsDebugMapColor()
+	public static int GetDebugMapColor()
 	{
 		return 0;
 	}
@@ -14,7 +14,7 @@ public static class DebugUtils
 	/// <summary>
 	/// デバッグ用の道のタイプ。
 	/// </summary>
-	public static int IsDebugMapRoad()
+	public static int GetDebugMapRoadType()
 	{
 		return 0;
 	}

@@ -23,7 +23,7 @@ public class GamePlayCommand{
 		GamePlayContext.Instance.view.SetTapSwitch(TapState.TapOn);
 		GamePlayContext.Instance.view.SetTimeScaleState(TimeScaleState.Start);
 
-		PreStageManager.Instance.CheckPreStateState();
+		PreStageManager.Instance.CheckPreStageState();
 		PreStageManager.Instance.checkPreStageButtonVisible();
 	}
 

@@ -349,18 +349,18 @@ public class GamePlayModel
 
             if (reserveResidentToGiftEvent.Count > 0)
             {
-                List<long> temp = new List<long>(reserveResidentToGiftEvent);
-                ReserveResident d = reserveResidentToGiftEventDic.Where(x => x.policyId == 0).FirstOrDefault();
-                if (d != null)
+                List<long> _reserveList = new List<long>(reserveResidentToGiftEvent);
+                ReserveResident _reserve = reserveResidentToGiftEventDic.Where(x => x.policyId == 0).FirstOrDefault();
+                if (_reserve != null)
                 {
-                    d.reserveResidentList = temp;
+                    _reserve.reserveResidentList = _reserveList;
                 }
                 else
                 {
-                    d = new ReserveResident();
-                    d.policyId = 0;
-                    d.reserveResidentList = temp;
-                    reserveResidentToGiftEventDic.Add(d);
+                    _reserve = new ReserveResident();
+                    _reserve.policyId = 0;
+                    _reserve.reserveResidentList = _reserveList;
+                    reserveResidentToGiftEventDic.Add(_reserve);
 
                 }
 
@@ -408,9 +408,9 @@ public class GamePlayModel
             json = PreviewLabs.PlayerPrefs.GetString("unlockBuildingIds");
             var _unlockBuildingIds = JsonUtility.FromJson<Serialization<int, BuildingObject>>(json).ToDictionary();
 			unlockBuildingIds.Clear();
-            foreach (var _resident in _unlockBuildingIds)
+            foreach (var _unlockBuilding in _unlockBuildingIds)
             {
-                unlockBuildingIds.Add(_resident.Key, new BuildingObject(_resident.Value));
+                unlockBuildingIds.Add(_unlockBuilding.Key, new BuildingObject(_unlockBuilding.Value));
             }
         }
 

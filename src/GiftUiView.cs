@@ -195,7 +195,7 @@ public class GiftUiView : MonoBehaviour
 			}
 			_reserve.reserveResidentList.Add(_gift.residentCount);
 			ReserveBuilding(_gift.buildingId);
-			Tell(MST_GiftEventConst.Instance.GetPeapleNo(_gift.buildingId).newBuildingMessageId, BuildingName(_gift.buildingId));
+			Tell(MST_GiftEventConst.Instance.GetPeapleIconToBuilding(_gift.buildingId).newBuildingMessageId, BuildingName(_gift.buildingId));
 			break;
 		case GiftEvent.ExtraDiamond:
 			AddDiamond(GiftEventConst.ExtraDiamondAmount);
@@ -207,7 +207,7 @@ public class GiftUiView : MonoBehaviour
 			var _list = MST_GiftEventConst.Instance.GetGiftEventListData(_population, Model.gold.Value);
 			GiftEventModel _choice = _list[Random.Range(0, _list.Count)];
 			AlertUiView.Instance.SetAlertMessage(AlertPopupType.TwoButtonAlert,
-				LabelUtils.GetLocalTextSet(MST_GiftEventConst.Instance.GetPeapleNo(_choice.buildingId).messageId,
+				LabelUtils.GetLocalTextSet(MST_GiftEventConst.Instance.GetPeapleIconToBuilding(_choice.buildingId).messageId,
 					BuildingName(_choice.buildingId), LabelUtils.GetGoldDigitFormat(_service.GetConstructCost(Model.buildingMap[_choice.buildingId]))).text,
 				null, LabelUtils.GetLocalTextSet("Button_Cancel").text, LabelUtils.GetLocalTextSet("Button_Confirm").text,
 				null, () => ReserveBuilding(_choice.buildingId));

@@ -143,16 +143,16 @@ public class GridUtility : MonoBehaviour
     {
         var _grids = new List<GridHandler>();
 
-        var _offsetY = (-_row + 1);
-        var _offsetX = (_row - 1);
-        var _offsetW = (-_col + 1);
-        var _offsetZ = (_col - 1);
+        var _rowMin = (-_row + 1);
+        var _rowMax = (_row - 1);
+        var _colMin = (-_col + 1);
+        var _colMax = (_col - 1);
 
-        for (int i = _offsetY; i <= _offsetX; i++)
+        for (int i = _rowMin; i <= _rowMax; i++)
         {
-            for (int j = _offsetW; j <= _offsetZ; j++)
+            for (int j = _colMin; j <= _colMax; j++)
             {
-                if (i > _offsetY && i < _offsetX && j > _offsetW && j < _offsetZ)
+                if (i > _rowMin && i < _rowMax && j > _colMin && j < _colMax)
                 {
                     continue;
                 }
@@ -438,13 +438,13 @@ public class GridUtility : MonoBehaviour
     public static void LoadRoadPosition(int _mapColor = 1, int _RoadType = 1)
     {
         // デバック用のマップの色を取得する
-        if (DebugUtils.IsDebugMapColor() > 0)
+        if (DebugUtils.GetDebugMapColor() > 0)
         {
-            _mapColor = DebugUtils.IsDebugMapColor();
+            _mapColor = DebugUtils.GetDebugMapColor();
         }
-        if (DebugUtils.IsDebugMapRoad() > 0)
+        if (DebugUtils.GetDebugMapRoadType() > 0)
         {
-            _RoadType = DebugUtils.IsDebugMapRoad();
+            _RoadType = DebugUtils.GetDebugMapRoadType();
         }
 
         var _Path = FileUtils.GetStreamingAssettPath(new StringBuilder("RoadPosition_").AppendFormat("{0}_{1}.json", _mapColor, _RoadType).ToString(), "RoadPoint");
@@ -458,13 +458,13 @@ public class GridUtility : MonoBehaviour
     public static void LoadMap(Transform _mapParent, int _mapColor = 1, int _RoadType = 1)
     {
         // デバック用のマップの色を取得する
-        if (DebugUtils.IsDebugMapColor() > 0)
+        if (DebugUtils.GetDebugMapColor() > 0)
         {
-            _mapColor = DebugUtils.IsDebugMapColor();
+            _mapColor = DebugUtils.GetDebugMapColor();
         }
-        if (DebugUtils.IsDebugMapRoad() > 0)
+        if (DebugUtils.GetDebugMapRoadType() > 0)
         {
-            _RoadType = DebugUtils.IsDebugMapRoad();
+            _RoadType = DebugUtils.GetDebugMapRoadType();
         }
 
         if (_mapParent.FindChild(GridManager.MapBG) != null)

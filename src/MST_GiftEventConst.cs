@@ -111,7 +111,7 @@ public class MST_GiftEventConst : SingletonScriptableObject<MST_GiftEventConst>
         }
         return 1;
     }
-    public PeapleIconToBuilding GetPeapleNo(int _buildingId)
+    public PeapleIconToBuilding GetPeapleIconToBuilding(int _buildingId)
     {
         int _count = masterPeapleIconToBuildingList.Count;
         for (int _index = 0; _index < _count; _index++)

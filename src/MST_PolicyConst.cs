@@ -28,13 +28,13 @@ public class MST_PolicyConst : SingletonScriptableObject<MST_PolicyConst>
                 _workData.Add(_data[i]);
             }
         }
-        int _rate = Random.Range(0, _sum);
-        int _a = 0;
+        int _randomValue = Random.Range(0, _sum);
+        int _cumulativeRate = 0;
 
         for (int i = 0; i < _workData.Count; i++)
         {
-            _a += _workData[i].rate;
-            if (_rate < _a)
+            _cumulativeRate += _workData[i].rate;
+            if (_randomValue < _cumulativeRate)
             {
                 _result = _workData[i].buildingId;
                 break;

@@ -34,7 +34,7 @@ public class OptionUiView : BaseView
 	// ヘルプを開くボタン
 	private Button helpOpenButton;
 
-	private Transform userId;
+	private Transform userIdPanel;
 	private Text userIdText;
 	
 	private Text vibrateButtonText;
@@ -74,8 +74,8 @@ public class OptionUiView : BaseView
 		helpOpenButton = optionCanvas.FindChild("Offset/Window/Panel/Help/Image").GetComponent<Button>();
 		helpCloseButton = helpCanvas.FindChild("Offset/Window/CloseButton").GetComponent<Button>();
 		
-		userId = optionCanvas.FindChild("Offset/Window/Panel/UserID");
-		userIdText = userId.FindChild("Image/Text").GetComponent<Text>();
+		userIdPanel = optionCanvas.FindChild("Offset/Window/Panel/UserID");
+		userIdText = userIdPanel.FindChild("Image/Text").GetComponent<Text>();
 		vibrateButtonText = optionCanvas.FindChild("Offset/Window/Panel/Sound/Vibrate/Title").GetComponent<Text>();
 	
 		// Help ScrollRect Contents
@@ -167,11 +167,11 @@ public class OptionUiView : BaseView
 		string _userId = PlayerPrefsUtils.GetStringFromPlayerPrefs("UserID", null);
 		if (string.IsNullOrEmpty(_userId))
 		{
-			ComponentUtils.SetActiveTransform(userId, false);
+			ComponentUtils.SetActiveTransform(userIdPanel, false);
 		}
 		else
 		{
-			ComponentUtils.SetActiveTransform(userId, true);
+			ComponentUtils.SetActiveTransform(userIdPanel, true);
 			LabelUtils.LabelFormat(userIdText, "Option_UserID", _userId);
 		}
 	}

@@ -24,7 +24,7 @@ public class PreStageManager : MonoBehaviour
 	/// <summary>
 	/// タップ数を見張る(新しい街の後はtapCountが新しいので見張り直す)
 	/// </summary>
-	public void CheckPreStateState()
+	public void CheckPreStageState()
 	{
 		if (tapCountObservable != null)
 		{
@@ -105,7 +105,7 @@ public class PreStageManager : MonoBehaviour
 
 		// PreStageでtapCount・gdp・autoTapRemainDurationが新しくなったので結び直す
 		GamePlayContext.Instance.uiView.InitializeBindings();
-		CheckPreStateState();
+		CheckPreStageState();
 		PolicyManager.Instance.OpenPolicyTitle();
 		GamePlayContext.Instance.FabricPrestigeLog();
 		_view.SetTapSwitch(TapState.TapOn);

@@ -34,9 +34,9 @@ public class SoundManager : MonoBehaviour
 	public List<SoundData> VoiceSound = new List<SoundData>();
 
 
-	private AudioSource[] mBgmListener = new AudioSource[2];
-	private AudioSource[] mSeListener = new AudioSource[6];
-    private AudioSource[] mVoiceListener = new AudioSource[1];
+	private AudioSource[] mBgmSources = new AudioSource[2];
+	private AudioSource[] mSeSources = new AudioSource[6];
+    private AudioSource[] mVoiceSources = new AudioSource[1];
     private AudioListener mListener;
 
 	private float mBgmVolume = 1f;
@@ -103,7 +103,7 @@ public class SoundManager : MonoBehaviour
     /// <returns>再生中のBGM名かnull</returns>
     public string GetBGMClipName()
     {
-        return (mBgmListener[0].clip == null) ? null : BgmSound.Find((item) => item.Clip == mBgmListener[0].clip).Nmae;
+        return (mBgmSources[0].clip == null) ? null : BgmSound.Find((item) => item.Clip == mBgmSources[0].clip).Nmae;
     }
 
     /// <summary>
@@ -112,7 +112,7 @@ public class SoundManager : MonoBehaviour
     /// <returns>再生中のBGMのインデックスか-1</returns>
     public int GetBGMClipIndex()
     {
-        return (mBgmListener[0].clip == null) ? -1 : BgmSound.FindIndex((item) => item.Clip == mBgmListener[0].clip);
+        return (mBgmSources[0].clip == null) ? -1 : BgmSound.FindIndex((item) => item.Clip == mBgmSources[0].clip);
     }
 
     private void Awake()
@@ -125,25 +125,25 @@ public class SoundManager : MonoBehaviour
 		}
 
 		//全てのBGM、SEを同時に再生できるように配列へ格納する
-		for (int i = 0; i < mBgmListener.Length; ++i)
+		for (int i = 0; i < mBgmSources.Length; ++i)
         {
-			mBgmListener[i] = gameObject.AddComponent<AudioSource>();
-			mBgmListener[i].playOnAwake = false;
-			mBgmListener[i].loop = true;
+			mBgmSources[i] = gameObject.AddComponent<AudioSource>();
+			mBgmSources[i].playOnAwake = false;
+			mBgmSources[i].loop = true;
 		}
 		
-		for (int i = 0; i < mSeListener.Length; i++)
+		for (int i = 0; i < mSeSources.Length; i++)
 		{
-			mSeListener[i] = gameObject.AddComponent<AudioSource>();
-			mSeListener[i].playOnAwake = false;
-			mSeListener[i].loop = false;
+			mSeSources[i] = gameObject.AddComponent<AudioSource>();
+			mSeSources[i].playOnAwake = false;
+			mSeSources[i].loop = false;
 		}
 
-        for (int i = 0; i < mVoiceListener.Length; ++i)
+        for (int i = 0; i < mVoiceSources.Length; ++i)
         {
-            mVoiceListener[i] = gameObject.AddComponent<AudioSource>();
-            mVoiceListener[i].playOnAwake = false;
-            mVoiceListener[i].loop = false;
+            mVoiceSources[i] = gameObject.AddComponent<AudioSource>();
+            mVoiceSources[i].playOnAwake = false;
+            mVoiceSources[i].loop = false;
         }
 
         mListener = FindObjectOfType<AudioListener>();
@@ -170,14 +170,14 @@ public class SoundManager : MonoBehaviour
 
             if (mDeltaTime >= mFadTime)
             {
-                mBgmListener[0].volume = mBgmVolume;
+                mBgmSources[0].volume = mBgmVolume;
                 mFad = false;
             }
 
             if (mFad == true && mSilentTime <= mDeltaTime)
             {
-                float volume = mBgmListener[0].volume + mdivisionVolume * deltaTime;
-                mBgmListener[0].volume = Mathf.Clamp(volume, 0, 1f);
+                float volume = mBgmSources[0].volume + mdivisionVolume * deltaTime;
+                mBgmSources[0].volume = Mathf.Clamp(volume, 0, 1f);
             }
         }
         else if (mCrossfad == true)
@@ -188,25 +188,25 @@ public class SoundManager : MonoBehaviour
             if (mDeltaTime >= mFadTime)
             {
                 //配列の入れ替え
-                var temp = mBgmListener[0];
-                mBgmListener[0] = mBgmListener[1];
-                mBgmListener[1] = temp;
+                var temp = mBgmSources[0];
+                mBgmSources[0] = mBgmSources[1];
+                mBgmSources[1] = temp;
 
                 //クロスフェードが終了したらstopする
-                mBgmListener[1].Stop();
-                mBgmListener[0].volume = mBgmVolume;
+                mBgmSources[1].Stop();
+                mBgmSources[0].volume = mBgmVolume;
                 mCrossfad = false;
             }
 
             if (mCrossfad)
             {
-                float volume = mBgmListener[0].volume - (mdivisionVolume * deltaTime);
-                mBgmListener[0].volume = Mathf.Clamp(volume, 0, 1f);
+                float volume = mBgmSources[0].volume - (mdivisionVolume * deltaTime);
+                mBgmSources[0].volume = Mathf.Clamp(volume, 0, 1f);
 
                 if (mDeltaTime >= mCrossfadTime)
                 {
-                    volume = mBgmListener[1].volume + mdivisionVolume * deltaTime;
-                    mBgmListener[1].volume = Mathf.Clamp(volume, 0, 1f);
+                    volume = mBgmSources[1].volume + mdivisionVolume * deltaTime;
+                    mBgmSources[1].volume = Mathf.Clamp(volume, 0, 1f);
                 }
             }
         }
@@ -247,7 +247,7 @@ public class SoundManager : MonoBehaviour
             return;
         }
 
-        if (mBgmListener[0].clip == BgmSound[index].Clip)
+        if (mBgmSources[0].clip == BgmSound[index].Clip)
         {
             return;
         }
@@ -259,10 +259,10 @@ public class SoundManager : MonoBehaviour
 
         mdivisionVolume = mBgmVolume / fadtime;
 
-        mBgmListener[0].Stop();
-        mBgmListener[0].clip = BgmSound[index].Clip;
-        mBgmListener[0].volume = 0f;
-        mBgmListener[0].Play();
+        mBgmSources[0].Stop();
+        mBgmSources[0].clip = BgmSound[index].Clip;
+        mBgmSources[0].volume = 0f;
+        mBgmSources[0].Play();
 
         mFad = true;
     }
@@ -297,7 +297,7 @@ public class SoundManager : MonoBehaviour
             return;
         }
 
-        if (mBgmListener[0].clip == null || !mBgmListener[0].isPlaying)
+        if (mBgmSources[0].clip == null || !mBgmSources[0].isPlaying)
         {
             return;
         }
@@ -312,7 +312,7 @@ public class SoundManager : MonoBehaviour
             return;
         }
 
-        if(mBgmListener[0].clip == BgmSound[index].Clip)
+        if(mBgmSources[0].clip == BgmSound[index].Clip)
         {
             return;
         }
@@ -324,10 +324,10 @@ public class SoundManager : MonoBehaviour
 
         mdivisionVolume = mBgmVolume / fadtime;
 
-        mBgmListener[1].Stop();
-        mBgmListener[1].clip = BgmSound[index].Clip;
-        mBgmListener[1].volume = 0f;
-        mBgmListener[1].Play();
+        mBgmSources[1].Stop();
+        mBgmSources[1].clip = BgmSound[index].Clip;
+        mBgmSources[1].volume = 0f;
+        mBgmSources[1].Play();
 
 		mCrossfad = true;
 	}
@@ -344,8 +344,8 @@ public class SoundManager : MonoBehaviour
 
         if (mPauseBgm)
 		{
-			mBgmListener[0].Play();
-			mBgmListener[0].volume = mBgmVolume;
+			mBgmSources[0].Play();
+			mBgmSources[0].volume = mBgmVolume;
 			mPauseBgm = false;
 		}
 	}
@@ -383,19 +383,19 @@ public class SoundManager : MonoBehaviour
 		}
 
 		//BGMのリストに登録されている音楽と一緒であったら、音楽が流れているかどうかを判定する
-		if (mBgmListener[0].clip == BgmSound[index].Clip)
+		if (mBgmSources[0].clip == BgmSound[index].Clip)
 		{
-			if (!mBgmListener[0].isPlaying)
+			if (!mBgmSources[0].isPlaying)
 			{
 				PlayBGM();
 			}
 			return;
 		}
 
-		mBgmListener[0].Stop();
-		mBgmListener[0].clip = BgmSound[index].Clip;
-		mBgmListener[0].volume = mBgmVolume;
-		mBgmListener[0].Play();
+		mBgmSources[0].Stop();
+		mBgmSources[0].clip = BgmSound[index].Clip;
+		mBgmSources[0].volume = mBgmVolume;
+		mBgmSources[0].Play();
 	}
 
 	/// <summary>
@@ -403,11 +403,11 @@ public class SoundManager : MonoBehaviour
 	/// </summary>
 	public void StopAllBGM()
 	{
-		for (int i = 0; i < mBgmListener.Length; ++i)
+		for (int i = 0; i < mBgmSources.Length; ++i)
 		{
-			mBgmListener[i].Stop();
-			mBgmListener[i].clip = null;
-			mBgmListener[i].volume = mBgmVolume;
+			mBgmSources[i].Stop();
+			mBgmSources[i].clip = null;
+			mBgmSources[i].volume = mBgmVolume;
             mCrossfad = false;
         }
 	}
@@ -417,8 +417,8 @@ public class SoundManager : MonoBehaviour
 	/// </summary>
 	public void StopBGM()
 	{
-		mBgmListener[0].Stop();
-		mBgmListener[0].clip = null;
+		mBgmSources[0].Stop();
+		mBgmSources[0].clip = null;
 	}
 
 	/// <summary>
@@ -433,9 +433,9 @@ public class SoundManager : MonoBehaviour
 
 		mPauseBgm = true;
 
-		for (int i = 0; i < mBgmListener.Length; ++i)
+		for (int i = 0; i < mBgmSources.Length; ++i)
 		{
-			mBgmListener[0].Pause();
+			mBgmSources[0].Pause();
 		}
 	}
 
@@ -467,12 +467,12 @@ public class SoundManager : MonoBehaviour
 			return;
 		}
 
-		for (int i = 0; i < mSeListener.Length; ++i)
+		for (int i = 0; i < mSeSources.Length; ++i)
 		{
-			if (!mSeListener[i].isPlaying)
+			if (!mSeSources[i].isPlaying)
 			{
-				mSeListener[i].clip = SeSound[index].Clip;
-				mSeListener[i].Play();
+				mSeSources[i].clip = SeSound[index].Clip;
+				mSeSources[i].Play();
 				return;
 			}
 		}
@@ -503,12 +503,12 @@ public class SoundManager : MonoBehaviour
 			return;
 		}
 
-		for (int i = 0; i < mSeListener.Length; ++i)
+		for (int i = 0; i < mSeSources.Length; ++i)
 		{
-			if (!mSeListener[i].isPlaying)
+			if (!mSeSources[i].isPlaying)
 			{
-				mSeListener[i].clip = SeSound[index].Clip;
-				mSeListener[i].PlayDelayed(delay);
+				mSeSources[i].clip = SeSound[index].Clip;
+				mSeSources[i].PlayDelayed(delay);
 				return;
 			}
 		}
@@ -538,9 +538,9 @@ public class SoundManager : MonoBehaviour
 			return false;
 		}
 
-		for (int i = 0; i < mSeListener.Length; ++i)
+		for (int i = 0; i < mSeSources.Length; ++i)
 		{
-            if (SeSound[index].Clip == mSeListener[i].clip && mSeListener[i].isPlaying)
+            if (SeSound[index].Clip == mSeSources[i].clip && mSeSources[i].isPlaying)
             {
                 return true;
             }
@@ -573,12 +573,12 @@ public class SoundManager : MonoBehaviour
 			return;
 		}
 
-		for (int i = 0; i < mSeListener.Length; ++i)
+		for (int i = 0; i < mSeSources.Length; ++i)
 		{
-            if (mSeListener[i].clip == SeSound[index].Clip)
+            if (mSeSources[i].clip == SeSound[index].Clip)
             {
-                mSeListener[i].Stop();
-                mSeListener[i].clip = null;
+                mSeSources[i].Stop();
+                mSeSources[i].clip = null;
                 return;
             }
         }
@@ -589,10 +589,10 @@ public class SoundManager : MonoBehaviour
 	/// </summary>
 	public void StopAllSE()
 	{
-		for (int i = 0; i < mSeListener.Length; ++i)
+		for (int i = 0; i < mSeSources.Length; ++i)
 		{
-			mSeListener[i].Stop();
-			mSeListener[i].clip = null;
+			mSeSources[i].Stop();
+			mSeSources[i].clip = null;
 		}
 	}
 
@@ -641,12 +641,12 @@ public class SoundManager : MonoBehaviour
             return;
         }
 
-        for (int i = 0; i < mVoiceListener.Length; ++i)
+        for (int i = 0; i < mVoiceSources.Length; ++i)
         {
-            if (!mVoiceListener[i].isPlaying)
+            if (!mVoiceSources[i].isPlaying)
             {
-                mVoiceListener[i].clip = VoiceSound[index].Clip;
-                mVoiceListener[i].Play();
+                mVoiceSources[i].clip = VoiceSound[index].Clip;
+                mVoiceSources[i].Play();
                 return;
             }
         }
@@ -677,12 +677,12 @@ public class SoundManager : MonoBehaviour
 			return;
 		}
 
-		for (int i = 0; i < mVoiceListener.Length; ++i)
+		for (int i = 0; i < mVoiceSources.Length; ++i)
 		{            
-			if (mVoiceListener[i].clip == VoiceSound[index].Clip)
+			if (mVoiceSources[i].clip == VoiceSound[index].Clip)
 			{
-				mVoiceListener[i].Stop();
-				mVoiceListener[i].clip = null;
+				mVoiceSources[i].Stop();
+				mVoiceSources[i].clip = null;
 				return;
 			}
 		}
@@ -693,10 +693,10 @@ public class SoundManager : MonoBehaviour
 	/// </summary>
 	public void StopAllVoice()
 	{
-		for (int i = 0; i < mVoiceListener.Length; ++i)
+		for (int i = 0; i < mVoiceSources.Length; ++i)
 		{
-			mVoiceListener[i].Stop();
-			mVoiceListener[i].clip = null;
+			mVoiceSources[i].Stop();
+			mVoiceSources[i].clip = null;
 		}
 	}
 	/// <summary>
@@ -710,9 +710,9 @@ public class SoundManager : MonoBehaviour
         }
 
         mBgmVolume = Mathf.Clamp(volume, 0.0f, 1.0f);
-		for (int i = 0; i < mBgmListener.Length; ++i)
+		for (int i = 0; i < mBgmSources.Length; ++i)
 		{
-			mBgmListener[i].volume = mBgmVolume;
+			mBgmSources[i].volume = mBgmVolume;
 		}
 	}
 
@@ -730,9 +730,9 @@ public class SoundManager : MonoBehaviour
 	public void SetBgmMute(bool mute)
 	{
 		mBgmMute = mute;
-		for (int i = 0; i < mBgmListener.Length; ++i)
+		for (int i = 0; i < mBgmSources.Length; ++i)
 		{
-			mBgmListener[i].mute = mBgmMute;
+			mBgmSources[i].mute = mBgmMute;
 		}
 	}
 
@@ -750,9 +750,9 @@ public class SoundManager : MonoBehaviour
 	public void SetSeVolume(float volume)
 	{
 		mSeVolume = Mathf.Clamp(volume, 0.0f, 1.0f);
-		for (int i = 0; i < mSeListener.Length; ++i)
+		for (int i = 0; i < mSeSources.Length; ++i)
 		{
-			mSeListener[i].volume = mSeVolume;
+			mSeSources[i].volume = mSeVolume;
 		}
 	}
 
@@ -770,9 +770,9 @@ public class SoundManager : MonoBehaviour
 	public void SetSeMute(bool mute)
 	{
 		mSeMute = mute;
-		for (int i = 0; i < mSeListener.Length; ++i)
+		for (int i = 0; i < mSeSources.Length; ++i)
 		{
-			mSeListener[i].mute = mSeMute;
+			mSeSources[i].mute = mSeMute;
 		}
 	}
 
@@ -790,9 +790,9 @@ public class SoundManager : MonoBehaviour
     public void SetVoiceVolume(float volume)
     {
         mVoiceVolume = Mathf.Clamp(volume, 0.0f, 1.0f);
-        for (int i = 0; i < mVoiceListener.Length; ++i)
+        for (int i = 0; i < mVoiceSources.Length; ++i)
         {
-            mVoiceListener[i].volume = mVoiceVolume;
+            mVoiceSources[i].volume = mVoiceVolume;
         }
     }
 
@@ -810,9 +810,9 @@ public class SoundManager : MonoBehaviour
     public void SetVoiceMute(bool mute)
     {
         mVoiceMute = mute;
-        for (int i = 0; i < mVoiceListener.Length; ++i)
+        for (int i = 0; i < mVoiceSources.Length; ++i)
         {
-            mVoiceListener[i].mute = mVoiceMute;
+            mVoiceSources[i].mute = mVoiceMute;
         }
     }
 

@@ -61,16 +61,16 @@ public class TimerHandler : BaseView
 			observables.Add(_item.Value.OnCountChangeObservable()
 			.Subscribe(_residentCount =>
 			{
-				UpdateResidentCount();
+				UpdateTaxRevenueText();
 			})
 			.AddTo(this));
 		}
 
 		UpdateTapCount(_model.tapCount.Value);
-		UpdateResidentCount();
+		UpdateTaxRevenueText();
 	}
 
-	private void UpdateResidentCount()
+	private void UpdateTaxRevenueText()
 	{
 		currentTaxRevenue.text = LabelUtils.GetGoldDigitFormat(ResidentModelUtils.GetTotalTaxRevenue());
 	}

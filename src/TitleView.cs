@@ -111,16 +111,16 @@ public class TitleView : BaseView
 	/// <summary>
 	/// ゲームスタートボタン点滅
 	/// </summary>
-	public void BlinkGoldIcon()
+	public void BlinkStartButton()
 	{
 		if (isBlinking){
 			return;
 		}
 		isBlinking = true;
-		StartCoroutine("BlinkGoldIconStart");
+		StartCoroutine("BlinkStartButtonStart");
 	}
 
-	private IEnumerator BlinkGoldIconStart(){
+	private IEnumerator BlinkStartButtonStart(){
 		var _time = 0f;
 		var _length = 1f;
 		while (isBlinking){

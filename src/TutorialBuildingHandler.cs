@@ -237,14 +237,14 @@ public class TutorialBuildingHandler : BaseView
 		cameraController.TapToChangeMovingState( this.buildingParameter.buildingModel.cameraZoomFlag );
 
 		// 100% ～ 0% までの値を計算する.
-		float gradualAparence = Mathf.Clamp( 1f - ( (float)this.buildingParameter.tapCount / this.buildingParameter.buildingModel.time), 0f, 1f );
+		float fillAmount = Mathf.Clamp( 1f - ( (float)this.buildingParameter.tapCount / this.buildingParameter.buildingModel.time), 0f, 1f );
 
 		// ゲージを削る.
-		this.gaugeBar.fillAmount = gradualAparence;
+		this.gaugeBar.fillAmount = fillAmount;
 
 
 		// 指定のTAPを超えたら、完成状態に
-		if (gradualAparence <= 0f){
+		if (fillAmount <= 0f){
 			_buildingState = BuildingState.BuildingComplete;
 			PlayCompleteAnimation();
 			this.buildingParameter.buildingState = BuildingState.BuildingComplete;
@@ -266,15 +266,15 @@ public class TutorialBuildingHandler : BaseView
 		}
 
 		if (_buildingState != BuildingState.BuildingComplete){
-			if (gradualAparence > GameConst.StopBuildingConstructingRate){
-				sortingOrder.OpenBuildingParts(gradualAparence, constructing);
+			if (fillAmount > GameConst.StopBuildingConstructingRate){
+				sortingOrder.OpenBuildingParts(fillAmount, constructing);
 			}
 
-			if (gradualAparence < 1f){
+			if (fillAmount < 1f){
 				PlayConstructingAnimation();
 			}
 		} else {
-			sortingOrder.OpenBuildingParts(gradualAparence, constructing);
+			sortingOrder.OpenBuildingParts(fillAmount, constructing);
 		}
 
 

@@ -25,13 +25,13 @@ public class UiMenuLoginBonusView : BaseView {
     }
 
 
-    public void Setup(int bonusCount) {
+    public void Setup(int bonusIndex) {
         this.Init();
         for (var i = 0; i < this.dayBonusIcons.Count; i++) {
             this.dayBonusIcons[i].SetNumOfDiamondsText(SingletonScriptableObject<MST_LoginBonusDataConst>.Instance.GetDiamond(i));
         }
 
-        this.SetCurrentBonusIndex(bonusCount);
+        this.SetCurrentBonusIndex(bonusIndex);
     }
 
 

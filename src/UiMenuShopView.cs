@@ -187,7 +187,7 @@ public class UiMenuShopView : BaseView
 	
 	public void Show(bool _isShopMenu)
 	{
-		RootContext.Instance.view.SetEscapeEvent(CloseBuildingMenu);
+		RootContext.Instance.view.SetEscapeEvent(CloseShopMenu);
 
 		SoundManager.Instance.PlaySE("SE_Yes");
 
@@ -220,7 +220,7 @@ public class UiMenuShopView : BaseView
 		}
 	}
 
-	private void CloseBuildingMenu()
+	private void CloseShopMenu()
 	{
 		this.Hide();
 	}

@@ -22,13 +22,13 @@ public class UiMenuUtility
 	/// </summary>
 	public static BigInteger GetBuyGoldRetrun(GamePlayModel _model)
 	{
-		BigInteger _generate = ResidentModelUtils.GetTotalTaxRevenue() * GameConst.BuyGoldTaxRevenueFactor;
+		BigInteger _buyGold = ResidentModelUtils.GetTotalTaxRevenue() * GameConst.BuyGoldTaxRevenueFactor;
 		
-		if(_generate < GameConst.BuyGoldMinValue)
+		if(_buyGold < GameConst.BuyGoldMinValue)
 		{
 			return GameConst.BuyGoldMinValue;
 		}
 		
-		return _generate;
+		return _buyGold;
 	}
 }
