@@ -6,7 +6,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Issue 5: the residents list, the achievements and the trophy.
+/// The residents list, the achievements and the trophy.
 /// </summary>
 public class AchievementTests : GameTest
 {

@@ -4,7 +4,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Issue 4: the building list (categories, items, new badges), reserving, the refusals and closing.
+/// The building list (categories, items, new badges), reserving, the refusals and closing.
 /// </summary>
 public class BuildingListTests : GameTest
 {

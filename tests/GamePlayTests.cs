@@ -8,7 +8,7 @@ using Xunit;
 using Vector2 = UnityEngine.Vector2;
 
 /// <summary>
-/// Issue 3: tapping the city (construction, residents, tax), composites, save and restore.
+/// Tapping the city (construction, residents, tax), composites, save and restore.
 /// </summary>
 public class GamePlayTests : GameTest
 {

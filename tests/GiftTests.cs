@@ -7,7 +7,7 @@ using GiftEvent = GiftUiView.GiftEvent;
 using Vector3 = UnityEngine.Vector3;
 
 /// <summary>
-/// Issue 8: gift events (flyer, phone), the bonus box and auto tap.
+/// Gift events (flyer, phone), the bonus box and auto tap.
 /// </summary>
 public class GiftTests : GameTest
 {

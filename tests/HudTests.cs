@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Issue 3: the HUD, the login bonus, popups, the back key and the camera.
+/// The HUD, the login bonus, popups, the back key and the camera.
 /// </summary>
 public class HudTests : GameTest
 {

@@ -5,7 +5,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Issue 7: the development policy list (unlock, select) and the new city (prestige).
+/// The development policy list (unlock, select) and the new city (prestige).
 /// </summary>
 public class PolicyTests : GameTest
 {

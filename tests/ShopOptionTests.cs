@@ -5,7 +5,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Issue 6: the shop (gold for diamonds, diamonds from the store), options and help.
+/// The shop (gold for diamonds, diamonds from the store), options and help.
 /// </summary>
 public class ShopOptionTests : GameTest
 {

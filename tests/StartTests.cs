@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Issue 2: the start, splash, title and the sound settings.
+/// The start, splash, title and the sound settings.
 /// </summary>
 public class StartTests : GameTest
 {

@@ -3,7 +3,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Issue 9: the tutorial scene.
+/// The tutorial scene.
 /// </summary>
 public class TutorialTests : GameTest
 {
